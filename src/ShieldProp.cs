@@ -1,0 +1,19 @@
+using UnityEngine;
+
+public class ShieldProp : PropObs
+{
+    public ShieldProp()
+    {
+        return;
+    }
+
+    public override void GetItem()
+    {
+        base.GetItem();
+        // A shield that is already up is not restarted.
+        if (!GameData.Instance.IsProtectShield)
+        {
+            GamePlayerUIControllor.Instance.StartProtectShield();
+        }
+    }
+}

@@ -1,0 +1,19 @@
+using UnityEngine;
+
+public class WeaponProp : PropObs
+{
+    public WeaponProp()
+    {
+        return;
+    }
+
+    /// <summary>
+    /// This pickup only plays the weapon sound beyond the base pickup.
+    /// </summary>
+    public override void GetItem()
+    {
+        base.GetItem();
+        AudioManger.Instance.PlaySound(AudioManger.SoundName.GetArm, 0f);
+        return;
+    }
+}
