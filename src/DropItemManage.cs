@@ -84,7 +84,7 @@ public class DropItemManage : SingletonBase<DropItemManage>
 
         radius = 60;
         // 135 is 180 − 45, so the landing angle mirrors with the facing direction.
-        if (PlayerController.Instance.curFaceDirection == PlayerController.FaceDirection.Left)
+        if (PlayerController.Instance.curFaceDirection == FaceDirection.Left)
         {
             angle = 135;
         }
@@ -129,7 +129,7 @@ public class DropItemManage : SingletonBase<DropItemManage>
         pos = pos + new Vector3(0, 60, 0);
 
         radius = 60;
-        if (PlayerController.Instance.curFaceDirection == PlayerController.FaceDirection.Left)
+        if (PlayerController.Instance.curFaceDirection == FaceDirection.Left)
         {
             angle = 120;
         }

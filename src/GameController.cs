@@ -27,6 +27,7 @@ public class GameController : MonoBehaviour
         DropItemManage.Instance.Init();
         
         CreateRoadManager.Instance.Init();
+        CreateMiddleRoadManager.Instance.Init();
         CreateSectionManager.Instance.Init();         
         
         FlyBombManager.Instance.Init();

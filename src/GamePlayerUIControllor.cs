@@ -676,7 +676,7 @@ public class GamePlayerUIControllor : UIBoxBase
 
             CameraFollow.Instance.ChangeView(14f);
             // A 0.1 s simulated right press turns a left-facing player toward the right.
-            if (PlayerController.Instance.curFaceDirection == EnumFaceDirection.Left)
+            if (PlayerController.Instance.curFaceDirection == FaceDirection.Left)
             {
                 PlayerController.Instance.isTouchRight = true;
                 yield return new WaitForSeconds(0.1f);

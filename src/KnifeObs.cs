@@ -35,7 +35,7 @@ public class KnifeObs : ObstacleBase
         base.GetItem();
         PlayerController.Instance.BeAttack(damage);
         // Knockback of 5 units over 0.3 s in the direction the player faces.
-        if (PlayerController.Instance.curFaceDirection == PlayerController.FaceDirection.Right)
+        if (PlayerController.Instance.curFaceDirection == FaceDirection.Right)
         {
             PlayerController.Instance.transform.DOLocalMoveX(5, 0.3f).SetRelative();
         }

@@ -53,7 +53,7 @@ public class NailObs : ObstacleBase
     {
         base.GetItem();
         PlayerController.Instance.BeAttack(damage);
-        if (PlayerController.Instance.curFaceDirection == PlayerController.FaceDirection.Right)
+        if (PlayerController.Instance.curFaceDirection == FaceDirection.Right)
         {
             PlayerController.Instance.transform.DOLocalMoveX(5, 0.3f).SetRelative();
         }

@@ -28,7 +28,7 @@ public class OilDrumObs : ObstacleBase
         if (beAttackCount > 3)
         {
             // Effect is offset 3 units toward the camera on Z so it draws in front of the drum.
-            SceneParticleController.Instance.PlayParticle("FX_feidabaozha", transform.position + new Vector3(0,0,-3f));
+            SceneParticleController.Instance.PlayParticle("FX_feidabaozha", transform.position + new Vector3(0,0,-3f), 1f);
             CameraFollow.Instance.Shake(0.5f,0.5f,0f);
             AudioManger.Instance.PlaySound(AudioManger.SoundName.ArmFeiDanQiang);
             // Radius 8; only colliders tagged ZombieBeAttack with a ZombieObs on their parent take

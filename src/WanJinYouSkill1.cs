@@ -78,7 +78,7 @@ public class WanJinYouSkill1 : PlayerSkillBase
                 }
 
                 // Each damage tick fires one bullet effect from the skill's current position.
-                particle = SceneParticleController.Instance.PlayParticle("FX_zidan_jiatelin", transform.position);
+                particle = SceneParticleController.Instance.PlayParticle("FX_zidan_jiatelin", transform.position, -1);
                 StopCoroutine("ParticleMove");
                 StartCoroutine("ParticleMove");
             }
