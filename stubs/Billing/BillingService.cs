@@ -1,0 +1,16 @@
+// Stand-in for the payment service, a plain stand-in: it always answers unpaid unless a test's own call sets the answer.
+using UnityEngine;
+
+public static class BillingService
+{
+    static bool answer;
+
+    public static bool Pay(string productName)
+    {
+        Debug.Log("BillingService.Pay(" + productName + ") -> " + (answer ? "paid" : "unpaid"));
+        return answer;
+    }
+
+    // Only tests call this.
+    public static void SetAnswerForTest(bool paid) { answer = paid; }
+}
