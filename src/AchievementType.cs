@@ -1,0 +1,7 @@
+/// <summary>
+/// 成就类型
+/// </summary>
+public enum AchievementType
+{
+    Use_Prop,
+}

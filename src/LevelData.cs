@@ -1,0 +1,45 @@
+using UnityEngine;
+
+/// <summary>
+/// 关卡表，Id = 关卡 Id。
+/// </summary>
+public class LevelData : IData
+{
+	#region 单件
+
+	private static LevelData instance;
+	private LevelData()
+	{
+		InitData("Data/LevelData");
+	}
+
+	public static LevelData Instance
+	{
+		get
+		{
+			if (instance == null)
+			{
+				instance = new LevelData();
+			}
+
+			return instance;
+		}
+	}
+	#endregion
+
+	/// <summary>
+	/// 该关卡是否开放一折礼包（1 开放，0 或无此关卡为不开放）
+	/// </summary>
+	public bool GetYizeGiftState(int level)
+	{
+		return GetProperty("YizeGift", level) == "1";
+	}
+
+	/// <summary>
+	/// 该关卡是否开放免费礼包（1 开放）
+	/// </summary>
+	public bool GetFreeYizeGiftState(int level)
+	{
+		return GetProperty("FreeYizeGift", level) == "1";
+	}
+}
