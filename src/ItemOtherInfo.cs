@@ -1,0 +1,69 @@
+using System;
+using System.Globalization;
+using System.Reflection;
+using UnityEngine;
+
+/// <summary>
+/// 摆放数据里的附加信息："名字=值" 用 ';' 分隔，写到物体上各组件同名的 public 字段
+/// （int/float/bool/string/枚举）。null 或空字符串什么也不做。
+/// 例："MoveSpeed=2;isCanBeAttacke=false"
+/// </summary>
+public class ItemOtherInfo : SingletonBase<ItemOtherInfo>
+{
+    public void SetOtherInfoOfTrans(Transform trans, string otherInfo)
+    {
+        if (string.IsNullOrEmpty(otherInfo) || trans == null)
+            return;
+
+        MonoBehaviour[] components = trans.GetComponents<MonoBehaviour>();
+        string[] pairs = otherInfo.Split(';');
+        for (int i = 0; i < pairs.Length; i++)
+        {
+            string pair = pairs[i].Trim();
+            if (pair.Length == 0)
+                continue;
+
+            int index = pair.IndexOf('=');
+            if (index <= 0)
+            {
+                Debug.LogWarning("ItemOtherInfo: bad pair '" + pair + "' on " + trans.name);
+                continue;
+            }
+            string fieldName = pair.Substring(0, index).Trim();
+            string value = pair.Substring(index + 1).Trim();
+            if (!SetField(components, fieldName, value))
+            {
+                Debug.LogWarning("ItemOtherInfo: no field '" + fieldName + "' on " + trans.name);
+            }
+        }
+    }
+
+    private bool SetField(MonoBehaviour[] components, string fieldName, string value)
+    {
+        for (int i = 0; i < components.Length; i++)
+        {
+            FieldInfo field = components[i].GetType().GetField(fieldName, BindingFlags.Public | BindingFlags.Instance);
+            if (field == null)
+                continue;
+
+            Type type = field.FieldType;
+            object converted;
+            if (type.IsEnum)
+                converted = Enum.Parse(type, value);
+            else if (type == typeof(int))
+                converted = int.Parse(value, CultureInfo.InvariantCulture);
+            else if (type == typeof(float))
+                converted = float.Parse(value, CultureInfo.InvariantCulture);
+            else if (type == typeof(bool))
+                converted = bool.Parse(value);
+            else if (type == typeof(string))
+                converted = value;
+            else
+                continue;
+
+            field.SetValue(components[i], converted);
+            return true;
+        }
+        return false;
+    }
+}

@@ -1,0 +1,27 @@
+using UnityEngine;
+
+/// <summary>
+/// 渠道/计费版本设置：Normal 普通版，ShenHe 审核版，GuangDian 广电版（隐藏部分按钮）。
+/// </summary>
+public class PlatformSetting : SingletonBase<PlatformSetting>
+{
+    private PayVersionItemType payVersionType = PayVersionItemType.Normal;
+
+    public PayVersionItemType PayVersionType
+    {
+        get { return payVersionType; }
+        set { payVersionType = value; }
+    }
+
+    public void SetGuangDianHideBtns(GameObject[] buttons)
+    {
+        if (payVersionType != PayVersionItemType.GuangDian || buttons == null)
+            return;
+
+        for (int i = 0; i < buttons.Length; i++)
+        {
+            if (buttons[i] != null)
+                buttons[i].SetActive(false);
+        }
+    }
+}
