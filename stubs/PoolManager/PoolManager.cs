@@ -32,6 +32,8 @@ namespace PathologicalGames
         readonly Dictionary<Transform, string> spawned = new Dictionary<Transform, string>(ReferenceEqualityComparer.Instance);
         readonly Dictionary<string, List<Transform>> despawned = new Dictionary<string, List<Transform>>();
 
+        Transform group;
+
         internal SpawnPool(string poolName) { this.poolName = poolName; }
 
         // An active instance: one despawned earlier, else a new clone "<prefab>(Clone)" at the root.
@@ -50,6 +52,7 @@ namespace PathologicalGames
             {
                 inst = free[free.Count - 1];
                 free.RemoveAt(free.Count - 1);
+                inst.SetParent(null);
             }
             else
             {
@@ -71,6 +74,13 @@ namespace PathologicalGames
             }
             spawned.Remove(instance);
             instance.gameObject.SetActive(false);
+            // Like PoolManager, a despawned instance waits under the pool's own group object (kept across scene loads).
+            if (group == null)
+            {
+                group = new GameObject(poolName).transform;
+                UnityEngine.Object.DontDestroyOnLoad(group.gameObject);
+            }
+            instance.SetParent(group);
             Free(prefabName).Add(instance);
         }
 
