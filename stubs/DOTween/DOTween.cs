@@ -50,10 +50,10 @@ namespace DG.Tweening
         public static int PauseAll() { return TweenManager.SetPlaying(TweenManager.Find(null), false); }
         public static int PlayAll() { return TweenManager.SetPlaying(TweenManager.Find(null), true); }
 
-        // A tween counts until it completes or is killed; paused ones count unless alsoCheckIfIsPlaying.
+        // A tween counts until it completes (so not inside its own OnComplete) or is killed; paused ones count unless alsoCheckIfIsPlaying.
         public static bool IsTweening(object targetOrId, bool alsoCheckIfIsPlaying = false)
         {
-            return TweenManager.Find(targetOrId).Exists(t => !alsoCheckIfIsPlaying || t.isPlaying);
+            return TweenManager.Find(targetOrId).Exists(t => !t.isComplete && (!alsoCheckIfIsPlaying || t.isPlaying));
         }
     }
 
