@@ -168,9 +168,7 @@ public static class GameScene
         hud.MPPS = w.Child<ParticleSystem>(top, "MPPS", -450f, -10f);
         hud.MPPS.gameObject.SetActive(false);
         hud.coinText = w.Child<EasyFontTextMesh>(top, "coinText", -185f, 0f);
-        hud.coinText.text = "0";
         hud.scoreText = w.Child<tk2dTextMesh>(top, "scoreText", 0f, 0f);
-        hud.scoreText.text = "0";
         hud.missionBox = w.Child<MissionBox>(top, "MissionBox", 200f, 0f);
         Button(top, "PauseButton", 590f, 0f, hud.PuaseButtonOnClick);
         hud.energyIncreaseButtonGO = Button(top, "EnergyIncreaseButton", 470f, 0f, hud.EnergyIncreaseOnClick).gameObject;

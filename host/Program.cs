@@ -94,7 +94,7 @@ public static class Program
         return false;
     }
 
-    static void Execute(string line)
+    public static void Execute(string line)
     {
         string[] p = line.Split(new[] { ' ', '\t' }, StringSplitOptions.RemoveEmptyEntries);
         string arg = p.Length > 1 ? p[1] : "";
@@ -280,6 +280,15 @@ public static class Program
         sb.Append(" MP ").Append(hud.mpProgress.value.ToString("0.00", CultureInfo.InvariantCulture));
         sb.Append(" coin ").Append(hud.coinText.text).Append(" score ").Append(hud.scoreText.text);
         sb.Append(" dist ").Append(F(data.curDistance));
+        CameraFollow cam = CameraFollow.Instance;
+        if (cam != null) sb.Append(" cam ").Append(F(cam.transform.position.x)).Append(" [").Append(F(cam.xMin)).Append(',').Append(F(cam.xMax)).Append(']');
+        if (CreateSectionManager.Instance != null)
+        {
+            var sections = new List<int>();
+            foreach (ZombieSection s in CreateSectionManager.Instance.GetComponentsInChildren<ZombieSection>()) sections.Add(s.GetTableIndex());
+            sections.Sort();
+            sb.Append(" sections ").Append(string.Join(",", sections));
+        }
         sb.Append(" zombies ").Append(LivingZombies());
         sb.Append(" CD ").Append(Cooldown(hud.skill1CDTimeText)).Append('/').Append(Cooldown(hud.skill2CDTimeText))
           .Append('/').Append(Cooldown(hud.skill3CDTimeText));
@@ -295,6 +304,8 @@ public static class Program
         if (UIGuideControllor.Instance != null && UIGuideControllor.Instance.finger.activeInHierarchy) banners.Add("guide-finger");
         if (HitControl.Instance != null && HitControl.Instance.content.activeInHierarchy) banners.Add("hits " + HitControl.Instance.hitText.text);
         if (banners.Count > 0) sb.Append(" | ").Append(string.Join(" ", banners));
+        string music = AudioController.CurrentMusic;
+        sb.Append(" | music ").Append(music == null ? "-" : music + (AudioController.GetPlayingAudioObjectsCount(music) == 0 ? " (paused)" : ""));
         UIBoxBase module = GameUIManager.Instance == null ? null : GameUIManager.Instance.CurrentModule;
         sb.Append(" | ").Append(module == null ? "-" : module.name);
         if (data.isPause) sb.Append(" (paused)");
