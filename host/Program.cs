@@ -147,9 +147,10 @@ public static class Program
         for (int i = 1; i <= frames; i++)
         {
             PlayerLoop.Step();
-            // A held button that leaves the screen is no longer under the finger.
+            // A held button that leaves the screen, or that another module covers, is no longer under the finger.
+            UIBoxBase module = GameUIManager.Instance == null ? null : GameUIManager.Instance.CurrentModule;
             foreach (tk2dUIItem item in held.ToArray())
-                if (item == null || !item.gameObject.activeInHierarchy) Lift(item);
+                if (item == null || !item.gameObject.activeInHierarchy || (module != null && module.name != "GamePlayerUI")) Lift(item);
             if (i % perSecond == 0 || i == frames) Console.WriteLine(Status());
         }
     }
@@ -324,12 +325,16 @@ public static class Program
     }
 
     // The zombies CreateSectionManager keeps as living in the scene.
-    static int LivingZombies()
+    // The section manager's living zombies and their HP, e.g. "2 (100,80)".
+    static string LivingZombies()
     {
         CreateSectionManager m = CreateSectionManager.Instance;
-        if (m == null) return 0;
         FieldInfo f = typeof(CreateSectionManager).GetField("zombieList", BindingFlags.Instance | BindingFlags.NonPublic);
-        var list = f == null ? null : f.GetValue(m) as List<Transform>;
-        return list == null ? 0 : list.Count;
+        var list = m == null || f == null ? null : f.GetValue(m) as List<Transform>;
+        if (list == null || list.Count == 0) return "0";
+        var hp = new List<string>();
+        foreach (Transform t in list)
+            if (t != null && t.GetComponent<ZombieObs>() != null) hp.Add(F(t.GetComponent<ZombieObs>().curHp));
+        return list.Count + " (" + string.Join(",", hp) + ")";
     }
 }
