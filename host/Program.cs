@@ -301,7 +301,7 @@ public static class Program
         }
         if (hud.ArrowSprite.activeInHierarchy) banners.Add("arrow");
         if (hud.goGetInjuredEffect.activeInHierarchy) banners.Add("injured");
-        if (DialogBox.Instance != null && DialogBox.Instance.content.activeInHierarchy) banners.Add("dialog");
+        if (DialogBox.Instance != null && DialogBox.Instance.content.activeInHierarchy) banners.Add("dialog \"" + DialogBox.Instance.descText.text + "\"");
         if (UIGuideControllor.Instance != null && UIGuideControllor.Instance.finger.activeInHierarchy) banners.Add("guide-finger");
         if (HitControl.Instance != null && HitControl.Instance.content.activeInHierarchy) banners.Add("hits " + HitControl.Instance.hitText.text);
         if (banners.Count > 0) sb.Append(" | ").Append(string.Join(" ", banners));
@@ -309,6 +309,10 @@ public static class Program
         sb.Append(" | music ").Append(music == null ? "-" : music + (AudioController.GetPlayingAudioObjectsCount(music) == 0 ? " (paused)" : ""));
         UIBoxBase module = GameUIManager.Instance == null ? null : GameUIManager.Instance.CurrentModule;
         sb.Append(" | ").Append(module == null ? "-" : module.name);
+        // The texts of a module over the HUD (the win hint, the score screen, an offer).
+        if (module != null && module.name != "GamePlayerUI")
+            foreach (tk2dTextMesh text in module.GetComponentsInChildren<tk2dTextMesh>())
+                if (!string.IsNullOrEmpty(text.text)) sb.Append(" \"").Append(text.text).Append('"');
         if (data.isPause) sb.Append(" (paused)");
         if (PlayerController.Instance.isDead) sb.Append(" (dead)");
         return sb.ToString();
