@@ -223,8 +223,10 @@ public static class Prefabs
             }
             if (item is KnifeObs)
             {
-                // The knife's own trigger, which cuts the zombies that walk into it.
+                // The knife's own trigger, which cuts the zombies that walk into it; its timing as the inspector sets it.
                 w.Box(go, new Vector3(0f, 1f, 0f), new Vector3(1.5f, 2f, 2f), true);
+                ((KnifeObs)item).moveDelayTime = 1f;
+                ((KnifeObs)item).moveUseTime = 0.5f;
             }
             if (item is NailObs)
             {
@@ -291,6 +293,7 @@ public static class Prefabs
         Make(names, "DropItemPool", "DropItem", (w, go) => w.Add<DropItem>(go));
         Make(names, "DropItemPool", "HurtShowItem", (w, go) => w.Add<HurtShowItem>(go));
         Make(names, "DropItemPool", "ShowLabel", (w, go) => w.Add<ShowLabel>(go).coutText = w.Add<EasyFontTextMesh>(go));
+        Make(names, "DropItemPool", "MissionTextItem", (w, go) => w.Add<MissionTextItem>(go));
         Make(names, "DropItemPool", "ViolentText", (w, go) => { w.Add<DropText>(go); w.Add<tk2dSprite>(go).SetSprite("violent_text"); });
     }
 }

@@ -1,4 +1,5 @@
 using UnityEngine;
+using PathologicalGames;
 
 /// <summary>
 /// HUD 上的关卡任务（无尽模式不显示）：显示当前关卡和本局击杀数。
@@ -16,6 +17,11 @@ public class MissionBox : MonoBehaviour
         GameData.Instance.KillCountChangeEvent -= UpdateKillCount;
         GameData.Instance.KillCountChangeEvent += UpdateKillCount;
         UpdateKillCount(GameData.Instance.curKillCount);
+        // 开局弹出任务提示（MissionTextItem 自己回收到 DropItemPool）
+        Transform missionTextItem = PoolManager.Pools["DropItemPool"].Spawn("MissionTextItem");
+        missionTextItem.SetParent(transform);
+        missionTextItem.localPosition = Vector3.zero;
+        missionTextItem.GetComponent<MissionTextItem>().Show();
     }
 
     private void UpdateKillCount(float killCount)
