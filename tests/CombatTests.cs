@@ -143,6 +143,7 @@ public class CombatTests
         ZombieSection next = Section(1);
         float centre = next.roadGroupScr.CenterCollider.position.x;
         List<ZombieWaveStru> nextWaves = Field<List<ZombieWaveStru>>(next.zombieGroupScr, "waveList");
+        UnityEngine.Object.FindObjectOfType<KnifeObs>().gameObject.SetActive(false); // its knock-on of 5 would carry the hero past the centre
         Program.Execute("right");
         RunUntil(() => Hero.transform.position.x > centre - 1.5f, 20f);
         Program.Execute("stop");

@@ -56,7 +56,7 @@ public class RunFlowTests
     {
         TestScene.Start(1, 101);
         Hud.RightButtonOnDown();
-        TestScene.Run(3f);
+        RunUntil(() => Zombies().Count > 0, 10f, "the first wave");
         Transform probe = new GameObject("probe").transform;
         probe.DOMove(new Vector3(100f, 0f, 0f), 10f);
         TestScene.Run(0.1f);

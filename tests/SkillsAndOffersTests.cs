@@ -96,10 +96,10 @@ public class SkillsAndOffersTests
         TestScene.Start(1, 101);
         Data.critRate = 0f;
         PlayerController hero = PlayerController.Instance;
-        ZombieObs near = Zombie(5f), far = Zombie(12f);
         Program.Execute("skill 1");
         Steps(90, () => !Data.IsSkillActive);
         Assert.False(Hud.SkillButton1BoxCollider.enabled);
+        ZombieObs near = Zombie(5f), far = Zombie(12f); // after the skill: its axe reaches 20
 
         Data.curMp = Data.maxMp;
         PlayerLoop.Step();
