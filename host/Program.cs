@@ -231,9 +231,15 @@ public static class Program
         if (item != null && item.IsPressed) item.SimulateOnUp();
     }
 
-    // Calls a public parameterless button method on the module on screen, else on any shown UI box that has it.
+    // Calls a public parameterless button method (…OnClick) on the module on screen, else on any shown UI box that
+    // has it. The HUD's buttons are pressed through their own commands, which need the button on screen and enabled.
     static void Click(string method)
     {
+        if (!method.EndsWith("OnClick", StringComparison.Ordinal))
+        {
+            Console.WriteLine("(" + method + " is not a button)");
+            return;
+        }
         var boxes = new List<UIBoxBase>();
         if (GameUIManager.Instance != null)
         {
@@ -244,6 +250,7 @@ public static class Program
         }
         foreach (UIBoxBase box in boxes)
         {
+            if (box is GamePlayerUIControllor) continue;
             MethodInfo mi = box.GetType().GetMethod(method, BindingFlags.Public | BindingFlags.Instance, null, Type.EmptyTypes, null);
             if (mi == null) continue;
             Console.WriteLine("(" + box.name + "." + method + ")");

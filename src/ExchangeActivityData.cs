@@ -34,7 +34,7 @@ public class ExchangeActivityData : IData
 
 	public bool GetActivityEnable()
 	{
-		return bool.Parse(GetProperty("Enable", ActivityId));
+		return bool.Parse(GetProperty("ActivityEnable", ActivityId));
 	}
 
 	/// <summary>

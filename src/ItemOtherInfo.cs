@@ -6,7 +6,7 @@ using UnityEngine;
 /// <summary>
 /// 摆放数据里的附加信息："名字=值" 用 ';' 分隔，写到物体上各组件同名的 public 字段
 /// （int/float/bool/string/枚举）。null 或空字符串什么也不做。
-/// 例："MoveSpeed=2;isCanBeAttacke=false"
+/// 例："moveDelayTime=2;moveUseTime=0.5"（之后的 SetData 会覆盖它从表里读的字段）
 /// </summary>
 public class ItemOtherInfo : SingletonBase<ItemOtherInfo>
 {

@@ -28,18 +28,18 @@ public class LevelData : IData
 	#endregion
 
 	/// <summary>
-	/// 该关卡是否开放一折礼包（1 开放，0 或无此关卡为不开放）
+	/// 该关卡是否开放一折礼包（True/False）
 	/// </summary>
 	public bool GetYizeGiftState(int level)
 	{
-		return GetProperty("YizeGift", level) == "1";
+		return bool.Parse(GetProperty("YizeGiftState", level));
 	}
 
 	/// <summary>
-	/// 该关卡是否开放免费礼包（1 开放）
+	/// 该关卡是否开放免费礼包（True/False）
 	/// </summary>
 	public bool GetFreeYizeGiftState(int level)
 	{
-		return GetProperty("FreeYizeGift", level) == "1";
+		return bool.Parse(GetProperty("FreeYizeGiftState", level));
 	}
 }

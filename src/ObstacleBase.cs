@@ -5,26 +5,11 @@ using UnityEngine;
 /// </summary>
 public class ObstacleBase : ItemBase
 {
-    public float obstacleDamage;        // ObstacleData 中的伤害
-    public int hitCount;                // 被打中的次数
-
-    public override void SetData(int id)
-    {
-        base.SetData(id);
-        obstacleDamage = ObstacleData.Instance.GetDamage(id);
-        hitCount = 0;
-    }
-
     /// <summary>
-    /// 被主角攻击：记次数，返回是否起了作用（失效的陷阱返回 false）。
+    /// 被主角攻击：返回是否起了作用（失效的陷阱返回 false）。
     /// </summary>
     public virtual bool BeAttack(float damage, int damageTimes = 1)
     {
-        if (!isActive)
-        {
-            return false;
-        }
-        hitCount += damageTimes;
-        return true;
+        return isActive;
     }
 }

@@ -10,7 +10,6 @@ public class PlatformSetting : SingletonBase<PlatformSetting>
     public PayVersionItemType PayVersionType
     {
         get { return payVersionType; }
-        set { payVersionType = value; }
     }
 
     public void SetGuangDianHideBtns(GameObject[] buttons)

@@ -6,7 +6,6 @@ using UnityEngine;
 /// </summary>
 public class PlayerSkillItemData : MonoBehaviour
 {
-    public PlayerSkillItemType itemType;
     public PlayerData.ItemType costType;
     public int costCount;
 
@@ -19,7 +18,6 @@ public class PlayerSkillItemData : MonoBehaviour
 
     public void InitData(PlayerSkillItemType type)
     {
-        itemType = type;
         ownItemType = (PlayerData.ItemType)Enum.Parse(typeof(PlayerData.ItemType), type.ToString());
         costType = PlayerSkillData.Instance.GetCostType((int)type);
         costCount = PlayerSkillData.Instance.GetCostCount((int)type);

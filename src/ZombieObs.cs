@@ -41,7 +41,6 @@ public class ZombieObs : ItemBase
     private bool isIdle = false;
     private bool isFlying = false;
     private bool isDying = false;
-    private bool guideHold = false;         // 新手引导中，UIGuideControllor.IsZombieMove 前不动
     private float frozenTime = 0f;
     private float knockTime = 0f;
     private float timeFactor = 1f;          // 子弹时间的速度系数（GameData.bulletTime）
@@ -96,7 +95,6 @@ public class ZombieObs : ItemBase
         isBoss = gameObject.name.Contains("Boss");
         isCanBeAttacke = !isBoss;
         attackTimer = CoolTime;
-        guideHold = PlayerData.Instance.GetNewPlayerState();
         AudioManger.Instance.PlaySound(AudioManger.SoundName.ZombieShow, zombieType, 0);
     }
 
@@ -131,7 +129,7 @@ public class ZombieObs : ItemBase
         }
         PlayerController hero = PlayerController.Instance;
         if (isIdle || GameData.Instance.isPause || hero == null || hero.isDead
-            || (guideHold && UIGuideControllor.Instance != null && !UIGuideControllor.Instance.IsZombieMove))
+            || !UIGuideControllor.Instance.IsZombieMove)
         {
             if (isIdle)
             {

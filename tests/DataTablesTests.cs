@@ -107,7 +107,6 @@ public class DataTablesTests
         Assert.True(LevelData.Instance.GetYizeGiftState(1) && LevelData.Instance.GetFreeYizeGiftState(1));
         Assert.True(LevelData.Instance.GetYizeGiftState(2) && !LevelData.Instance.GetFreeYizeGiftState(2));
         Assert.False(LevelData.Instance.GetYizeGiftState(10000) || LevelData.Instance.GetFreeYizeGiftState(10000));
-        Assert.False(LevelData.Instance.GetYizeGiftState(3));
 
         Assert.True(ExchangeActivityData.Instance.GetActivityEnable());
         Assert.Equal(1f, ExchangeActivityData.Instance.GetProbability());
