@@ -209,13 +209,22 @@ public static class Program
         item.SimulateOnUp();
     }
 
-    // Press and hold a move button; a finger held on the other one slides off it first.
+    // Press and hold a move button. A finger on the HUD's move buttons is a touch that the HUD itself turns into
+    // presses (GamePlayerUIControllor.LateUpdate raycasts it), sliding off the other one; the guide's finger is pressed.
     static void Hold(string side)
     {
         tk2dUIItem item = Touchable(side == "left" ? "LeftButton" : "RightButton");
-        if (item == null || item.IsPressed) return;
-        Release(side == "left" ? "right" : "left");
-        item.SimulateOnDown();
+        if (item == null || held.Contains(item)) return;
+        if (item.name == "GuideRightButton")
+        {
+            item.SimulateOnDown();
+        }
+        else
+        {
+            held.RemoveAll(h => h == null || h.name != "GuideRightButton");
+            Input.SetMousePosition(GameObject.Find("UICamera").GetComponent<Camera>().WorldToScreenPoint(item.transform.position));
+            Input.SetMouseButton(0, true);
+        }
         held.Add(item);
     }
 
@@ -228,7 +237,8 @@ public static class Program
     static void Lift(tk2dUIItem item)
     {
         held.Remove(item);
-        if (item != null && item.IsPressed) item.SimulateOnUp();
+        if (item == null || item.name != "GuideRightButton") Input.SetMouseButton(0, false);
+        else if (item.IsPressed) item.SimulateOnUp();
     }
 
     // Calls a public parameterless button method (…OnClick) on the module on screen, else on any shown UI box that

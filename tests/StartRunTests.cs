@@ -55,9 +55,10 @@ public class StartRunTests
         Assert.InRange(GameData.Instance.curDistance, (int)moved - 1, (int)moved);
         // Following, but the goal is held inside [xMin + outsideOffset, xMax - outsideOffset].
         Assert.InRange(CamX, 20f, cam.xMax - cam.outsideOffset + 0.01f);
-        float best = GameData.Instance.curDistance;
 
         Program.Execute("left");
+        TestScene.Run(0.1f); // the finger slides over at the HUD's next LateUpdate
+        float best = GameData.Instance.curDistance;
         TestScene.Run(Hero.position.x / speed + 1f);
         Assert.Equal(FaceDirection.Left, PlayerController.Instance.curFaceDirection);
         Assert.InRange(Hero.position.x, cam.xMin - speed * Time.fixedDeltaTime - 0.01f, cam.xMin);

@@ -11,13 +11,12 @@ namespace UnityEngine
 
     public static class Input
     {
-        static readonly bool[] buttons = new bool[3], buttonsAtLastFrame = new bool[3], buttonsDown = new bool[3];
+        static readonly bool[] buttons = new bool[3];
         static readonly HashSet<KeyCode> pressed = new HashSet<KeyCode>(), downThisFrame = new HashSet<KeyCode>();
         static Vector3 mouse;
 
         public static Vector3 mousePosition { get { return mouse; } }
         public static bool GetMouseButton(int button) { return button >= 0 && button < 3 && buttons[button]; }
-        public static bool GetMouseButtonDown(int button) { return button >= 0 && button < 3 && buttonsDown[button]; }
         public static bool GetKeyDown(KeyCode key) { return downThisFrame.Contains(key); }
 
         // Host side.
@@ -29,7 +28,6 @@ namespace UnityEngine
         {
             downThisFrame.UnionWith(pressed);
             pressed.Clear();
-            for (int i = 0; i < 3; i++) { buttonsDown[i] = buttons[i] && !buttonsAtLastFrame[i]; buttonsAtLastFrame[i] = buttons[i]; }
         }
 
         internal static void EndFrame() { downThisFrame.Clear(); }

@@ -29,7 +29,7 @@ namespace UnityEngine
     internal sealed class Messages
     {
         static readonly Dictionary<Type, Messages> cache = new Dictionary<Type, Messages>();
-        internal MethodInfo Awake, Start, Update, FixedUpdate, LateUpdate, OnEnable, OnDisable, OnTriggerEnter, OnTriggerExit, OnApplicationPause;
+        internal MethodInfo Awake, Start, Update, FixedUpdate, LateUpdate, OnEnable, OnDisable, OnTriggerEnter, OnTriggerExit;
 
         internal static Messages Of(Type t)
         {
@@ -41,8 +41,7 @@ namespace UnityEngine
                 Awake = Find(t, "Awake", none), Start = Find(t, "Start", none), Update = Find(t, "Update", none),
                 FixedUpdate = Find(t, "FixedUpdate", none), LateUpdate = Find(t, "LateUpdate", none),
                 OnEnable = Find(t, "OnEnable", none), OnDisable = Find(t, "OnDisable", none),
-                OnTriggerEnter = Find(t, "OnTriggerEnter", col), OnTriggerExit = Find(t, "OnTriggerExit", col),
-                OnApplicationPause = Find(t, "OnApplicationPause", new[] { typeof(bool) })
+                OnTriggerEnter = Find(t, "OnTriggerEnter", col), OnTriggerExit = Find(t, "OnTriggerExit", col)
             };
             return cache[t] = m;
         }

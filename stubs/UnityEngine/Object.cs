@@ -17,7 +17,6 @@ namespace UnityEngine
         internal virtual string GetName() { return objName; }
         internal virtual void SetName(string value) { objName = value; }
 
-        public int GetInstanceID() { return instanceId; }
         public override string ToString() { return name + " (" + GetType().FullName + ")"; }
 
         static bool IsNull(Object o) { return ReferenceEquals(o, null) || o.destroyed; }

@@ -12,7 +12,6 @@ namespace UnityEngine
         public static float deltaTime { get; internal set; }
         public static float unscaledDeltaTime { get; internal set; }
         public static float unscaledTime { get { return (float)PlayerLoop.unscaledD; } }
-        public static float realtimeSinceStartup { get { return (float)PlayerLoop.unscaledD; } }
         public static float fixedDeltaTime = 0.02f;
         public static float timeScale = 1f;
         public static int frameCount { get; internal set; }
@@ -122,32 +121,17 @@ namespace UnityEngine
             string where = e.StackTrace == null ? "" : " " + e.StackTrace.Split('\n')[0].Trim();
             Debug.LogError(e.GetType().Name + ": " + e.Message + where);
         }
-
-        // Host side: sends OnApplicationPause(paused) to the active behaviours.
-        public static void ApplicationPause(bool paused)
-        {
-            foreach (MonoBehaviour b in behaviours.ToArray())
-                if (b.isActiveAndEnabled) b.Send(b.messages.OnApplicationPause, paused);
-        }
     }
 }
 
 namespace UnityEngine.SceneManagement
 {
-    public struct Scene
-    {
-        public string name { get; internal set; }
-    }
-
     public static class SceneManager
     {
         static readonly Dictionary<string, Action> scenes = new Dictionary<string, Action>();
-        static string active = "";
 
         // Host side: the builder that creates the objects of a scene.
         public static void RegisterScene(string name, Action build) { scenes[name] = build; }
-
-        public static Scene GetActiveScene() { return new Scene { name = active }; }
 
         public static void LoadScene(string sceneName)
         {
@@ -159,7 +143,6 @@ namespace UnityEngine.SceneManagement
             }
             foreach (GameObject go in GameObject.all.ToArray())
                 if (!go.destroyed && go.transform.parent == null && !go.keepOnLoad && !go.isAsset) Object.DestroyNow(go);
-            active = sceneName;
             build();
         }
     }
