@@ -180,6 +180,16 @@ public class RunFlowTests
         Assert.Equal(new[] { 0f, 0f, 11f }, new[] { Data.curScore, Data.curKillCount, X });
         Assert.False(Data.IsWin);
         Assert.Same(Hud, Module);
+
+        // A pending auto gift sends a level-mode restart to the UI scene's level select, which is not in this build.
+        PlayerPrefs.SetInt("AutoGift_DoubleCoin", 1);
+        old = GameController.Instance;
+        GameController.Instance.RestartGame();
+        TestScene.Run(0.5f);
+        Assert.Equal(SceneType.UIScene, GlobalConst.SceneName);
+        Assert.Equal(UISceneModuleType.LevelSelect, GlobalConst.ShowModuleType);
+        Assert.True(old != null && old == GameController.Instance);
+        GlobalConst.SceneName = SceneType.GameScene;
     }
 
     [Fact]
