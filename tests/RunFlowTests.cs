@@ -185,7 +185,6 @@ public class RunFlowTests
         PlayerPrefs.SetInt("AutoGift_DoubleCoin", 1);
         old = GameController.Instance;
         GameController.Instance.RestartGame();
-        TestScene.Run(0.5f);
         Assert.Equal(SceneType.UIScene, GlobalConst.SceneName);
         Assert.Equal(UISceneModuleType.LevelSelect, GlobalConst.ShowModuleType);
         Assert.True(old != null && old == GameController.Instance);
