@@ -67,6 +67,9 @@ public static class Program
     // PlayerData's keys; then the game scene is loaded through LoadingPage, as the game does.
     public static void Setup(int level, int hero, bool endless, bool newPlayer, string prefsPath)
     {
+        // A run starts with no finger on the screen.
+        held.Clear();
+        Input.SetMouseButton(0, false);
         // The tables are written with '.' decimals.
         CultureInfo.DefaultThreadCurrentCulture = CultureInfo.InvariantCulture;
         CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
