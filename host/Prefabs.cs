@@ -230,8 +230,10 @@ public static class Prefabs
             }
             if (item is NailObs)
             {
-                // The spikes and the Item trigger rise together.
+                // The spikes and the Item trigger rise together by 2.2, from under the road into the hero's body.
+                touch.transform.localPosition = new Vector3(0f, -2.2f, 0f);
                 ((NailObs)item).moveCollider = touch.transform;
+                ((NailObs)item).moveTrans = w.Obj("Spikes", go.transform, 0f, -2.2f).transform;
             }
         });
     }

@@ -68,11 +68,15 @@ public class PlayerController : MonoBehaviour
         }
         // The Android back key is ignored on every guide step but the last.
         PublicSceneObject.Instance.IsReceiveAndroidBackKeyEvent = false;
-        // Step 6 ends the guide and restores the back key, the camera and layer 0. The index is
-        // not raised here, so later calls repeat this branch.
+        // Step 6 ends the guide and restores the back key, the camera, layer 0 and the buttons hidden for
+        // the guide. The index is not raised here, so later calls repeat this branch.
         if (newPlayerGuideIndex == 6)
         {
             PublicSceneObject.Instance.IsReceiveAndroidBackKeyEvent = true;
+            GamePlayerUIControllor.Instance.LeftButton.SetActive(true);
+            GamePlayerUIControllor.Instance.RightButton.SetActive(true);
+            GamePlayerUIControllor.Instance.GiftContent.SetActive(true);
+            GamePlayerUIControllor.Instance.SkillContent.SetActive(true);
             UIGuideControllor.Instance.IsZombieMove = true;
             GuideCameraControllor.Instance.Hide();
             Instance.SetPlayerLayer(0);

@@ -237,6 +237,13 @@ public class CombatTests
     [Fact]
     public void PickUps_EachGivesItsEffectAndLeaves()
     {
+        // Level 2 places the weapon ahead of the start: walking onto it collects it.
+        TestScene.Start(2);
+        GameObject weapon = Shown("WeaponProp");
+        Walk("right", 1f);
+        Assert.False(weapon.activeSelf);
+        Assert.Equal(1, AudioController.GetPlayingAudioObjectsCount("GetArm"));
+
         TestScene.Start();
         // Each prop: what it changes, and what it makes of the value before.
         var cases = new[]
@@ -247,7 +254,6 @@ public class CombatTests
             P("BulletTimeProp", () => Data.bulletTime, v => 0.3f),
             P("FlyBombProp", () => Data.isFlyBombing ? 1f : 0f, v => 1f),
             P("DamageDoubleProp", () => Data.weaponDamageAddition, v => 1.3f),
-            P("WeaponProp", () => AudioController.GetPlayingAudioObjectsCount("GetArm"), v => v + 1f),
             P("BadgeProp", () => Data.curBadge, v => v + 1f),
             P("ColorEggProp", () => PlayerData.Instance.GetItemNum(PlayerData.ItemType.ColorEgg), v => v + 1f),
             P("PowerBottle", () => Data.curMp, v => v + Data.maxMp),
@@ -285,12 +291,18 @@ public class CombatTests
         Assert.True(near.curHp <= 0f);
         Assert.Equal(far.maxHp, far.curHp);
 
-        // The knife and the nails take their ObstacleData damage off the hero and push it on 5.
+        // The knife and the nails take their ObstacleData damage off the hero and push it on 5; the nails only
+        // once their spikes have risen into the hero.
         foreach (string trap in new[] { "KnifeObs", "NailObs" })
         {
             ObstacleBase obstacle = (ObstacleBase)Place(trap, 1.5f);
             float hp = Data.curHp, x = Hero.transform.position.x;
             Walk("right", 0.2f);
+            if (trap == "NailObs")
+            {
+                Assert.Equal(hp, Data.curHp);
+                RunUntil(() => Data.curHp < hp, 2f);
+            }
             Assert.Equal(hp - ObstacleData.Instance.GetDamage(obstacle.itemId), Data.curHp);
             TestScene.Run(0.4f);
             Assert.True(Hero.transform.position.x - x > 5f, trap + " did not push");

@@ -207,7 +207,7 @@ public class RunFlowTests
     }
 
     [Fact]
-    public void NewPlayerGuide_Level1WalksSteps1To6InOrder()
+    public void NewPlayerGuide_Level1WalksSteps1To6InOrder_ThenTheHudIsBack()
     {
         TestScene.Start(1, 101, newPlayer: true);
         GuideDescData guide = GuideDescData.Instance;
@@ -241,6 +241,11 @@ public class RunFlowTests
         Assert.True(ui.IsZombieMove && PublicSceneObject.Instance.IsReceiveAndroidBackKeyEvent);
         Assert.False(guideCamera.enabled || model.gameObject.layer == 9);
         Assert.True(X >= 43f);
+        // Step 6 gives the HUD back: the hero walks on by its own right button.
+        Assert.True(Hud.LeftButton.activeSelf && Hud.GiftContent.activeSelf && Hud.SkillContent.activeSelf);
+        Program.Execute("right");
+        TestScene.Run(2f);
+        Assert.True(X > 50f);
     }
 
     [Fact]
