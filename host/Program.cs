@@ -36,10 +36,18 @@ public static class Program
             }
         }
 
+        // Only a hero of ModelData and a level of LevelRoadData (an endless run reads level 10000's list).
+        if (ModelData.Instance.GetPrefabName(hero) == string.Empty || LevelRoadData.Instance.GetContent(endless ? 10000 : level) == string.Empty)
+        {
+            Console.WriteLine(Usage);
+            return 1;
+        }
+
         Setup(level, hero, endless, newPlayer, Path.Combine(Path.GetTempPath(), "game-host-prefs.txt"));
         bool started = RunUntilStarted();
         Console.WriteLine("GameScene: level " + level + ", hero " + hero + (endless ? ", endless" : "") +
             (newPlayer ? ", new player" : "") + (started ? "" : " (the run did not start)"));
+        if (!started) return 1;
         Console.WriteLine(Usage.Substring(Usage.IndexOf("commands", StringComparison.Ordinal)));
         Console.WriteLine(Status());
 
@@ -263,12 +271,12 @@ public static class Program
         }
         foreach (UIBoxBase box in boxes)
         {
-            if (box is GamePlayerUIControllor) continue;
+            // The dialog box stays active with its content hidden: then it is not on screen.
+            if (box is GamePlayerUIControllor || (box is DialogBox && !((DialogBox)box).content.activeInHierarchy)) continue;
             MethodInfo mi = box.GetType().GetMethod(method, BindingFlags.Public | BindingFlags.Instance, null, Type.EmptyTypes, null);
             if (mi == null) continue;
             Console.WriteLine("(" + box.name + "." + method + ")");
             mi.Invoke(box, null);
-            PlayerLoop.Step();
             return;
         }
         Console.WriteLine("(no module on screen has " + method + ")");
@@ -321,6 +329,8 @@ public static class Program
         }
         if (hud.ArrowSprite.activeInHierarchy) banners.Add("arrow");
         if (hud.goGetInjuredEffect.activeInHierarchy) banners.Add("injured");
+        if (data.isViolentState) banners.Add("rage");
+        if (data.isFlyBombing) banners.Add("flybomb");
         if (DialogBox.Instance != null && DialogBox.Instance.content.activeInHierarchy) banners.Add("dialog \"" + DialogBox.Instance.descText.text + "\"");
         if (UIGuideControllor.Instance != null && UIGuideControllor.Instance.finger.activeInHierarchy) banners.Add("guide-finger");
         if (HitControl.Instance != null && HitControl.Instance.content.activeInHierarchy) banners.Add("hits " + HitControl.Instance.hitText.text);
