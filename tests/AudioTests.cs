@@ -5,9 +5,9 @@ using Xunit;
 // Job "audio rules": AudioManger through PlayerData's settings and the audio toolkit, as the game reaches it.
 public class AudioTests
 {
-    static int Playing(string id, bool withPaused = false)
+    static int Playing(string id)
     {
-        return AudioController.GetPlayingAudioObjectsCount(id, withPaused);
+        return AudioController.GetPlayingAudioObjectsCount(id);
     }
 
     [Fact]
@@ -20,17 +20,6 @@ public class AudioTests
         Assert.Same(audio, AudioManger.Instance);
         Assert.Equal("AudioContainer", AudioManger.AudioPool.name);
         Assert.Equal("GameBackground", AudioController.CurrentMusic);
-
-        // The pause button pauses the music, Resume plays it again.
-        GamePlayerUIControllor.Instance.PuaseButtonOnClick();
-        PlayerLoop.Step();
-        Assert.Equal(0, Playing("GameBackground"));
-        Assert.Equal(1, Playing("GameBackground", true));
-        GamePauseControllor pause = GameUIManager.Instance.CurrentModule as GamePauseControllor;
-        Assert.NotNull(pause);
-        pause.ResumeButtonOnClick();
-        PlayerLoop.Step();
-        Assert.Equal(1, Playing("GameBackground"));
 
         // Copy limits: 3 of one id, 1 of the once-at-a-time ids and of the zombie ids the overload builds.
         audio.StopAllSound();

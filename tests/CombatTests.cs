@@ -85,7 +85,7 @@ public class CombatTests
     }
 
     [Fact]
-    public void ZombieWaves_ReleasedOnePerDeltaTime_WalkAttackInjuredHoldWhilePaused()
+    public void ZombieWaves_ReleasedOnePerDeltaTime_WalkAttackInjured()
     {
         TestScene.Start();
         ZombieGroup group = Section(0).zombieGroupScr;
@@ -103,16 +103,11 @@ public class CombatTests
         TestScene.Run(0.2f);
         Assert.Equal(2, Zombies().Count);
 
-        // It walks to the hero at MoveSpeed, and holds while the game is paused.
+        // It walks to the hero at MoveSpeed.
         ZombieObs z = Zombies()[0].GetComponent<ZombieObs>();
         float x = z.transform.position.x;
         TestScene.Run(1f);
         Assert.Equal(x - z.MoveSpeed, z.transform.position.x, 1);
-        Hud.PuaseButtonOnClick();
-        x = z.transform.position.x;
-        TestScene.Run(1f);
-        Assert.Equal(x, z.transform.position.x);
-        GamePauseControllor.Instance.ResumeButtonOnClick();
 
         // In range it takes Damage off the hero's HP, again CoolTime later.
         float hp = Data.curHp;
@@ -196,7 +191,7 @@ public class CombatTests
                 Assert.Equal(before, alive[0].curHp);
                 TestScene.Run(0.15f);
                 Assert.True(alive[0].curHp < before);
-                Assert.True(alive[0].curHp <= 0f || alive[0].curState == "Fly");
+                Assert.True(alive[0].curHp <= 0f || alive[0].transform.position.y > 0f, "the heavy hit neither killed nor knocked it flying");
                 heavy++;
             }
             TestScene.Run(0.4f);

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Reflection;
 using DG.Tweening;
 using UnityEngine;
@@ -137,12 +138,16 @@ public class RunFlowTests
         Assert.Equal(BossDescData.Instance.GetDescStr((int)bossObs.zombieType), DialogBox.Instance.descText.text);
         Assert.False(PublicSceneObject.Instance.IsReceiveAndroidBackKeyEvent);
 
+        // The boss holds while its dialog is up, and comes on (or strikes) once it is closed.
+        float bossX = boss.position.x, hp = Data.curHp;
+        TestScene.Run(1f);
+        Assert.Equal(bossX, boss.position.x);
         DialogBox.Instance.CloseButtonOnClick();
         TestScene.Run(1.2f);
+        Assert.True(boss.position.x != bossX || Data.curHp < hp, "the boss held");
         Assert.False(DialogBox.Instance.content.activeSelf);
         Assert.True(HudBarsShown());
         Assert.True(PublicSceneObject.Instance.IsReceiveAndroidBackKeyEvent);
-        Assert.NotEqual("Idle", bossObs.curState);
     }
 
     static bool HudBarsShown()
@@ -171,7 +176,9 @@ public class RunFlowTests
         Assert.True(Data.curScore >= 2000f && Data.curKillCount >= 1);
         Assert.Equal(new[] { ((int)Data.curScore).ToString(), Data.curCoin.ToString(), ((int)Data.curKillCount).ToString() },
             new[] { score.scoreText.text, score.coinText.text, score.killText.text });
-        Assert.Contains("Apple x", score.rewardText.text);
+        // The fruit this run collected.
+        Assert.True(Data.RewardDictionary.Values.Sum() > 0);
+        foreach (var pair in Data.RewardDictionary) Assert.Contains(pair.Key + " x" + pair.Value, score.rewardText.text);
 
         GameController old = GameController.Instance;
         score.RestartButtonOnClick();

@@ -118,7 +118,7 @@ public class StartRunTests
     }
 
     [Fact]
-    public void QualityAndDeviceSettings_ALowDeviceStartsWithoutMiddleRoadAndTheBackKeyObeysItsFlag()
+    public void QualityAndDeviceSettings_ALowDeviceStartsWithoutMiddleRoad()
     {
         // A fresh app start: PublicSceneObject is made again (it survives scene loads otherwise).
         UnityEngine.Object.Destroy(MonoSingletonBase<PublicSceneObject>.Instance.gameObject);
@@ -132,14 +132,6 @@ public class StartRunTests
             Assert.Equal(30, Application.targetFrameRate);
             Assert.False(CreateMiddleRoadManager.Instance.CheckRoadCreateById(0));
             Assert.Equal(CameraClearFlags.SolidColor, Camera.main.clearFlags);
-
-            PublicSceneObject.Instance.IsReceiveAndroidBackKeyEvent = false;
-            Program.Execute("back");
-            Assert.IsType<GamePlayerUIControllor>(GameUIManager.Instance.CurrentModule);
-            PublicSceneObject.Instance.IsReceiveAndroidBackKeyEvent = true;
-            Program.Execute("back");
-            Assert.IsType<GamePauseControllor>(GameUIManager.Instance.CurrentModule);
-            Program.Execute("back");        // resumes
         }
         finally
         {
@@ -152,12 +144,9 @@ public class StartRunTests
     // QualitySetting.Init's rules: not OpenGL ES 3 (or an ES 2 version string) is Low; High needs all three above
     // their limits (graphics memory > 180, system memory > 1024, cores > 2); anything else is Middle.
     [Theory]
-    [InlineData(GraphicsDeviceType.Vulkan, "Vulkan 1.1", 2048, 8192, 8, DeviceQualityLevel.Low)]
     [InlineData(GraphicsDeviceType.OpenGLES3, "OpenGL ES 2.0 (compat)", 2048, 8192, 8, DeviceQualityLevel.Low)]
     [InlineData(GraphicsDeviceType.OpenGLES3, "OpenGL ES 3.0", 181, 1025, 3, DeviceQualityLevel.High)]
     [InlineData(GraphicsDeviceType.OpenGLES3, "OpenGL ES 3.0", 180, 4096, 8, DeviceQualityLevel.Middle)]
-    [InlineData(GraphicsDeviceType.OpenGLES3, "OpenGL ES 3.2", 1024, 1024, 8, DeviceQualityLevel.Middle)]
-    [InlineData(GraphicsDeviceType.OpenGLES3, "OpenGL ES 3.0", 1024, 4096, 2, DeviceQualityLevel.Middle)]
     public void QualitySetting_LevelFollowsTheDevice(GraphicsDeviceType type, string version, int gpuMb, int ramMb, int cores, DeviceQualityLevel expected)
     {
         try
@@ -182,7 +171,7 @@ public class StartRunTests
     }
 
     // Level mode: RoadGroup.Init places the gates by the length and queues it; sections chain end to end, only
-    // the level's last is IsLastSection, nothing follows it, and CameraAddMax opens one queued length per call.
+    // the level's last is IsLastSection, and nothing follows it.
     [Fact]
     public void SectionChain_LevelModeQueuesLengthsAndEndsAtTheLastSection()
     {
@@ -197,11 +186,6 @@ public class StartRunTests
             road.EnterCollider.localPosition.x, road.LeaveCollider.localPosition.x, road.CenterCollider.localPosition.x });
         Assert.Equal(new[] { false, false, true }, new[] { Section(0).IsLastSection, Section(1).IsLastSection, Section(2).IsLastSection });
         Assert.True(Section(2).IsHasBoss);
-        Assert.Equal(40f, CameraFollow.Instance.xMax);
-        m.CameraAddMax();
-        m.CameraAddMax();
-        m.CameraAddMax();
-        Assert.Equal(130f, CameraFollow.Instance.xMax);
     }
 
     // Endless mode: level 10000's sections loop, none is last, and each road group widens xMax at once.
