@@ -16,7 +16,6 @@ public class AudioObject : MonoBehaviour
 {
     public string audioID;
     public AudioCategory category;
-    public float volume;
     internal bool isMusic, paused, stopped;
     internal float startedAt, pausedAt, pausedTotal, length;
 
@@ -37,8 +36,8 @@ public class AudioObject : MonoBehaviour
 
 public static class AudioController
 {
-    // Host side: how long a Play'd (blank) clip lasts, and the id of the music playing now (null when none).
-    public static float placeholderClipLength = 1f;
+    // How long a Play'd (blank) clip lasts; host side: the id of the music playing now (null when none).
+    private const float placeholderClipLength = 1f;
     public static string CurrentMusic { get { return music != null && !music.Finished ? music.audioID : null; } }
 
     static readonly Dictionary<string, AudioCategory> categories = new Dictionary<string, AudioCategory>
@@ -56,13 +55,13 @@ public static class AudioController
 
     public static AudioObject Play(string audioID, Transform parentObj, float volume, float delay = 0f, float startTime = 0f)
     {
-        return Create(audioID, "Sound", parentObj, volume, delay + Math.Max(placeholderClipLength - startTime, 0f));
+        return Create(audioID, "Sound", parentObj, delay + Math.Max(placeholderClipLength - startTime, 0f));
     }
 
     public static AudioObject PlayMusic(string audioID, Transform parentObj, float volume = 1f, float delay = 0f, float startTime = 0f)
     {
         StopMusic();
-        music = Create(audioID, "Music", parentObj, volume, 0f);
+        music = Create(audioID, "Music", parentObj, 0f);
         music.isMusic = true;
         return music;
     }
@@ -87,14 +86,13 @@ public static class AudioController
     public static void PauseMusic(float fadeOut = 0f) { SetPaused(o => o.isMusic, true); }
     public static void UnpauseMusic(float fadeIn = 0f) { SetPaused(o => o.isMusic, false); }
 
-    static AudioObject Create(string audioID, string category, Transform parentObj, float volume, float length)
+    static AudioObject Create(string audioID, string category, Transform parentObj, float length)
     {
         var go = new GameObject("AudioObject:" + audioID);
         if (parentObj != null) go.transform.SetParent(parentObj);
         AudioObject o = go.AddComponent<AudioObject>();
         o.audioID = audioID;
         o.category = categories[category];
-        o.volume = volume;
         o.length = length;
         o.startedAt = Time.time;
         objects.Add(o);

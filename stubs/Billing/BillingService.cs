@@ -1,5 +1,8 @@
 // Stand-in for the payment service, a plain stand-in: it always answers unpaid unless a test's own call sets the answer.
+using System.Runtime.CompilerServices;
 using UnityEngine;
+
+[assembly: InternalsVisibleTo("Game.Tests")]
 
 public static class BillingService
 {
@@ -12,5 +15,5 @@ public static class BillingService
     }
 
     // Only tests call this.
-    public static void SetAnswerForTest(bool paid) { answer = paid; }
+    internal static void SetAnswerForTest(bool paid) { answer = paid; }
 }

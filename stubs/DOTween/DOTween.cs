@@ -6,11 +6,11 @@ using UnityEngine;
 namespace DG.Tweening
 {
     public enum Ease { Linear, InBounce, OutBounce, OutBack, OutExpo, OutQuad, OutQuint }
-    public enum LoopType { Restart, Yoyo, Incremental }
+    public enum LoopType { Restart, Yoyo }
     public enum PathType { Linear, CatmullRom }
     public enum PathMode { Ignore, Full3D, TopDown2D, Sidescroller2D }
-    public enum RotateMode { Fast, FastBeyond360, WorldAxisAdd, LocalAxisAdd }
-    public enum UpdateType { Normal, Late, Fixed }
+    public enum RotateMode { LocalAxisAdd }
+    public enum UpdateType { Normal, Fixed }
 
     public static class DOTween
     {
@@ -61,7 +61,6 @@ namespace DG.Tweening
     public class DOTweenComponent : MonoBehaviour
     {
         void Update() { TweenManager.Tick(UpdateType.Normal, Time.deltaTime); }
-        void LateUpdate() { TweenManager.Tick(UpdateType.Late, Time.deltaTime); }
         void FixedUpdate() { TweenManager.Tick(UpdateType.Fixed, Time.fixedDeltaTime); }
     }
 
@@ -113,7 +112,7 @@ namespace DG.Tweening
                 if (t.TargetGone) { Remove(t); continue; }
                 try
                 {
-                    if (t.Tick(t.isIndependentUpdate && type != UpdateType.Fixed ? Time.unscaledDeltaTime : dt)) Done(t);
+                    if (t.Tick(dt)) Done(t);
                 }
                 catch (Exception e)
                 {

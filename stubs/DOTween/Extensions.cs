@@ -9,44 +9,41 @@ namespace DG.Tweening
     {
         public static Tweener DOMove(this Transform target, Vector3 endValue, float duration, bool snapping = false)
         {
-            return V3(target, () => target.position, v => target.position = v, endValue, duration, snapping);
+            return V3(target, () => target.position, v => target.position = v, endValue, duration);
         }
 
-        public static Tweener DOMoveY(this Transform target, float endValue, float duration, bool snapping = false)
+        public static Tweener DOMoveY(this Transform target, float endValue, float duration)
         {
-            return F(target, () => target.position.y, y => { Vector3 p = target.position; p.y = y; target.position = p; }, endValue, duration, snapping);
+            return F(target, () => target.position.y, y => { Vector3 p = target.position; p.y = y; target.position = p; }, endValue, duration);
         }
 
         public static Tweener DOLocalMove(this Transform target, Vector3 endValue, float duration, bool snapping = false)
         {
-            return V3(target, () => target.localPosition, v => target.localPosition = v, endValue, duration, snapping);
+            return V3(target, () => target.localPosition, v => target.localPosition = v, endValue, duration);
         }
 
-        public static Tweener DOLocalMoveX(this Transform target, float endValue, float duration, bool snapping = false)
+        public static Tweener DOLocalMoveX(this Transform target, float endValue, float duration)
         {
-            return F(target, () => target.localPosition.x, x => { Vector3 p = target.localPosition; p.x = x; target.localPosition = p; }, endValue, duration, snapping);
+            return F(target, () => target.localPosition.x, x => { Vector3 p = target.localPosition; p.x = x; target.localPosition = p; }, endValue, duration);
         }
 
-        public static Tweener DOLocalMoveY(this Transform target, float endValue, float duration, bool snapping = false)
+        public static Tweener DOLocalMoveY(this Transform target, float endValue, float duration)
         {
-            return F(target, () => target.localPosition.y, y => { Vector3 p = target.localPosition; p.y = y; target.localPosition = p; }, endValue, duration, snapping);
+            return F(target, () => target.localPosition.y, y => { Vector3 p = target.localPosition; p.y = y; target.localPosition = p; }, endValue, duration);
         }
 
         public static Tweener DOScale(this Transform target, Vector3 endValue, float duration)
         {
-            return V3(target, () => target.localScale, v => target.localScale = v, endValue, duration, false);
+            return V3(target, () => target.localScale, v => target.localScale = v, endValue, duration);
         }
 
-        // Fast turns the shortest way; LocalAxisAdd adds endValue about the local axes over time (WorldAxisAdd about the parent's).
-        public static Tweener DOLocalRotate(this Transform target, Vector3 endValue, float duration, RotateMode mode = RotateMode.Fast)
+        // LocalAxisAdd adds endValue about the local axes over time.
+        public static Tweener DOLocalRotate(this Transform target, Vector3 endValue, float duration, RotateMode mode)
         {
-            if (mode == RotateMode.Fast || mode == RotateMode.FastBeyond360)
-                return TweenManager.Create(target, () => target.localEulerAngles, v => target.localEulerAngles = v, endValue, duration,
-                    (a, b, p) => a + (mode == RotateMode.Fast ? Shortest(b - a) : b - a) * p, (a, b) => a + b);
             Quaternion from = Quaternion.identity;
             var tw = new Tweener { target = target, duration = duration };
             tw.startup = () => from = target.localRotation;
-            tw.apply = p => target.localRotation = mode == RotateMode.LocalAxisAdd ? from * Quaternion.Euler(endValue * p) : Quaternion.Euler(endValue * p) * from;
+            tw.apply = p => target.localRotation = from * Quaternion.Euler(endValue * p);
             TweenManager.Add(tw);
             return tw;
         }
@@ -92,25 +89,14 @@ namespace DG.Tweening
         public static int DOPlay(this Component target) { return DOTween.Play(target); }
         public static bool DOIsTweening(this Component target, bool alsoCheckIfIsPlaying = false) { return DOTween.IsTweening(target, alsoCheckIfIsPlaying); }
 
-        static Tweener V3(Transform target, DOGetter<Vector3> getter, DOSetter<Vector3> setter, Vector3 endValue, float duration, bool snapping)
+        static Tweener V3(Transform target, DOGetter<Vector3> getter, DOSetter<Vector3> setter, Vector3 endValue, float duration)
         {
-            return TweenManager.Create(target, getter, setter, endValue, duration, (a, b, p) =>
-            {
-                Vector3 v = a + (b - a) * p;
-                return snapping ? new Vector3((float)Math.Round(v.x), (float)Math.Round(v.y), (float)Math.Round(v.z)) : v;
-            }, (a, b) => a + b);
+            return TweenManager.Create(target, getter, setter, endValue, duration, (a, b, p) => a + (b - a) * p, (a, b) => a + b);
         }
 
-        static Tweener F(Transform target, DOGetter<float> getter, DOSetter<float> setter, float endValue, float duration, bool snapping)
+        static Tweener F(Transform target, DOGetter<float> getter, DOSetter<float> setter, float endValue, float duration)
         {
-            return TweenManager.Create(target, getter, setter, endValue, duration,
-                (a, b, p) => snapping ? (float)Math.Round(a + (b - a) * p) : a + (b - a) * p, (a, b) => a + b);
-        }
-
-        static Vector3 Shortest(Vector3 d)
-        {
-            Func<float, float> w = x => ((x % 360f) + 540f) % 360f - 180f;
-            return new Vector3(w(d.x), w(d.y), w(d.z));
+            return TweenManager.Create(target, getter, setter, endValue, duration, (a, b, p) => a + (b - a) * p, (a, b) => a + b);
         }
 
         static Vector3 CatmullRom(Vector3 p0, Vector3 p1, Vector3 p2, Vector3 p3, float t)
@@ -135,7 +121,6 @@ namespace DG.Tweening
         public static T SetUpdate<T>(this T t, UpdateType updateType, bool isIndependentUpdate = false) where T : Tween
         {
             t.updateType = updateType;
-            t.isIndependentUpdate = isIndependentUpdate;
             return t;
         }
         public static T OnComplete<T>(this T t, TweenCallback action) where T : Tween { t.onComplete = action; return t; }

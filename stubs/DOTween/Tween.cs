@@ -19,7 +19,7 @@ namespace DG.Tweening
         internal LoopType loopType = LoopType.Restart;
         internal Ease ease = Ease.OutQuad;
         internal UpdateType updateType = UpdateType.Normal;
-        internal bool isRelative, isIndependentUpdate, isPlaying = true, killed, started, isComplete;
+        internal bool isRelative, isPlaying = true, killed, started, isComplete;
         internal Sequence sequenceParent;
 
         internal Tween() { }
@@ -32,8 +32,8 @@ namespace DG.Tweening
 
         internal float FullDuration { get { return loops < 0 ? float.PositiveInfinity : duration * loops; } }
         internal abstract void Startup();
-        // p: progress inside the current loop (already reversed on yoyo way back); loop: loops done (Incremental only).
-        internal abstract void Apply(float p, int loop);
+        // p: progress inside the current loop (already reversed on yoyo way back).
+        internal abstract void Apply(float p);
 
         // Puts the tween at time t after its delay (start values are taken on the first call); true when all loops are done.
         internal bool Goto(float t)
@@ -45,7 +45,7 @@ namespace DG.Tweening
             else if (t >= FullDuration) { loop = loops - 1; p = 1f; done = true; }
             else { loop = (int)(t / duration); p = Math.Min((t - loop * duration) / duration, 1f); }
             if (loopType == LoopType.Yoyo && loop % 2 == 1) p = 1f - p;
-            Apply(p, loopType == LoopType.Incremental ? loop : 0);
+            Apply(p);
             if (onUpdate != null) onUpdate();
             return done;
         }
@@ -60,7 +60,7 @@ namespace DG.Tweening
                 dt = delayElapsed - delay;
             }
             float t = elapsed + dt;
-            if (loops < 0 && duration > 0f && loopType != LoopType.Incremental) t %= 2f * duration;
+            if (loops < 0 && duration > 0f) t %= 2f * duration;
             return Goto(t);
         }
     }
@@ -72,7 +72,7 @@ namespace DG.Tweening
 
         internal Tweener() { }
         internal override void Startup() { if (startup != null) startup(); }
-        internal override void Apply(float p, int loop) { apply(loop + EaseCurve.Evaluate(ease, p)); }
+        internal override void Apply(float p) { apply(EaseCurve.Evaluate(ease, p)); }
     }
 
     public sealed class Sequence : Tween
@@ -97,7 +97,7 @@ namespace DG.Tweening
         internal override bool TargetGone { get { return base.TargetGone || children.Exists(c => c.TargetGone); } }
 
         // Drives the children: forward in order, backward in reverse order; a child already where it should be is left alone.
-        internal override void Apply(float p, int loop)
+        internal override void Apply(float p)
         {
             float pos = EaseCurve.Evaluate(ease, p) * duration;
             bool back = pos < lastPos;

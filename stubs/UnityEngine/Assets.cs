@@ -97,6 +97,5 @@ namespace UnityEngine
         public static void SetInt(string key, int value) { prefs[key] = value; }
         public static void SetFloat(string key, float value) { prefs[key] = value; }
         public static void SetString(string key, string value) { prefs[key] = value ?? ""; }
-        public static bool HasKey(string key) { return prefs.ContainsKey(key); }
     }
 }

@@ -15,7 +15,6 @@ namespace UnityEngine
         public float nearClipPlane = 0.3f, farClipPlane = 1000f;
         public CameraClearFlags clearFlags = CameraClearFlags.Skybox;
         public Color backgroundColor = new Color(0.19f, 0.3f, 0.47f, 0f);
-        public float depth;
 
         internal override void OnCreated() { all.Add(this); }
         internal override void OnRemoved() { all.Remove(this); }

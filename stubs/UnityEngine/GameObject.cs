@@ -64,9 +64,6 @@ namespace UnityEngine
         public Component AddComponent(Type type)
         {
             if (destroyed) throw new InvalidOperationException("AddComponent on a destroyed GameObject");
-            foreach (RequireComponent rc in type.GetCustomAttributes(typeof(RequireComponent), true))
-                foreach (Type req in new[] { rc.m_Type0, rc.m_Type1, rc.m_Type2 })
-                    if (req != null && GetComponent(req) == null) AddComponent(req);
             Component c = CreateComponent(type);
             MonoBehaviour mb = c as MonoBehaviour;
             if (mb != null && activeInHierarchy) mb.BecameActive();

@@ -152,10 +152,5 @@ namespace UnityEngine
         {
             PlayerLoop.invokes.RemoveAll(i => i.owner == this && i.method == methodName);
         }
-
-        public void CancelInvoke()
-        {
-            PlayerLoop.invokes.RemoveAll(i => i.owner == this);
-        }
     }
 }

@@ -4,8 +4,6 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public enum ForceMode { Force = 0, Impulse = 1, VelocityChange = 2, Acceleration = 5 }
-
     public class Collider : Component
     {
         internal static readonly List<Collider> all = new List<Collider>();
@@ -28,8 +26,6 @@ namespace UnityEngine
                 return null;
             }
         }
-
-        public Bounds bounds { get { Vector3 c, e; float r; Shape(out c, out e, out r); return new Bounds(c, e * 2f); } }
 
         // World centre and axis-aligned half extents; returns true (with the radius) for a sphere.
         internal virtual bool Shape(out Vector3 center, out Vector3 extents, out float radius)
@@ -77,19 +73,16 @@ namespace UnityEngine
     public class Rigidbody : Component
     {
         internal static readonly List<Rigidbody> all = new List<Rigidbody>();
-        public Vector3 velocity, angularVelocity;
-        public float mass = 1f, drag, angularDrag = 0.05f;
-        public bool isKinematic, useGravity = true;
+        public Vector3 velocity;
+        public float mass = 1f, drag;
+        public bool isKinematic;
 
         internal override void OnCreated() { all.Add(this); }
         internal override void OnRemoved() { all.Remove(this); }
 
-        public void AddForce(Vector3 force, ForceMode mode = ForceMode.Force)
+        public void AddForce(Vector3 force)
         {
-            if (mode == ForceMode.Force) velocity += force / mass * Time.fixedDeltaTime;
-            else if (mode == ForceMode.Acceleration) velocity += force * Time.fixedDeltaTime;
-            else if (mode == ForceMode.Impulse) velocity += force / mass;
-            else velocity += force;
+            velocity += force / mass * Time.fixedDeltaTime;
         }
     }
 
@@ -102,8 +95,6 @@ namespace UnityEngine
     public struct RaycastHit
     {
         public Collider collider { get; internal set; }
-        public Vector3 point { get; internal set; }
-        public Vector3 normal { get; internal set; }
         public float distance { get; internal set; }
         public Rigidbody rigidbody { get { return collider == null ? null : collider.attachedRigidbody; } }
         public Transform transform { get { Rigidbody rb = rigidbody; return rb != null ? rb.transform : collider == null ? null : collider.transform; } }
@@ -218,7 +209,7 @@ namespace UnityEngine
             foreach (Collider c in Collider.all.ToArray())
             {
                 if (!c.Live || d == Vector3.zero) continue;
-                Vector3 cc, e, normal = Vector3.zero; float r, t;
+                Vector3 cc, e; float r, t;
                 if (c.Shape(out cc, out e, out r))
                 {
                     Vector3 oc = origin - cc;
@@ -226,12 +217,10 @@ namespace UnityEngine
                     if (k <= 0f || disc < 0f) continue;
                     t = -b - Mathf.Sqrt(disc);
                     if (t < 0f) continue;
-                    normal = (origin + d * t - cc).normalized;
                 }
                 else
                 {
                     float tmin = float.NegativeInfinity, tmax = float.PositiveInfinity;
-                    int axis = -1;
                     bool miss = false;
                     for (int a = 0; a < 3 && !miss; a++)
                     {
@@ -239,14 +228,13 @@ namespace UnityEngine
                         if (Mathf.Abs(d[a]) < 1e-8f) { miss = origin[a] <= lo || origin[a] >= hi; continue; }
                         float t1 = (lo - origin[a]) / d[a], t2 = (hi - origin[a]) / d[a];
                         if (t1 > t2) { float tmp = t1; t1 = t2; t2 = tmp; }
-                        if (t1 > tmin) { tmin = t1; axis = a; }
+                        if (t1 > tmin) tmin = t1;
                         tmax = Mathf.Min(tmax, t2);
                     }
-                    if (miss || tmin > tmax || tmin < 0f || axis < 0) continue;
+                    if (miss || tmin > tmax || tmin < 0f) continue;
                     t = tmin;
-                    normal[axis] = d[axis] > 0 ? -1f : 1f;
                 }
-                if (t <= maxDistance) hits.Add(new RaycastHit { collider = c, point = origin + d * t, normal = normal, distance = t });
+                if (t <= maxDistance) hits.Add(new RaycastHit { collider = c, distance = t });
             }
             hits.Sort((x, y) => x.distance.CompareTo(y.distance));
             return hits.ToArray();

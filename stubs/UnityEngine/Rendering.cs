@@ -6,8 +6,6 @@ namespace UnityEngine
         public Vector3 center, size;
         public Bounds(Vector3 center, Vector3 size) { this.center = center; this.size = size; }
         public Vector3 extents { get { return size * 0.5f; } }
-        public Vector3 min { get { return center - extents; } }
-        public Vector3 max { get { return center + extents; } }
     }
 
     public class Material : Object
@@ -21,16 +19,12 @@ namespace UnityEngine
     {
         public bool enabled = true;
         Material shared = new Material("Default-Material"), own;
-        public Material sharedMaterial { get { return shared; } set { shared = value; own = null; } }
         // Like Unity, the first read of `material` gives this renderer its own copy.
         public Material material
         {
             get { return own ?? (own = shared = new Material(shared) { name = shared.name + " (Instance)" }); }
             set { own = shared = value; }
         }
-        // A unit box around the transform, scaled by lossyScale.
-        public virtual Bounds bounds { get { return new Bounds(transform.position, Abs(transform.lossyScale)); } }
-        internal static Vector3 Abs(Vector3 v) { return new Vector3(Mathf.Abs(v.x), Mathf.Abs(v.y), Mathf.Abs(v.z)); }
     }
 
     public class MeshRenderer : Renderer { }
@@ -40,7 +34,8 @@ namespace UnityEngine
     {
         public Vector2 size = Vector2.one;
         public Color color = Color.white;
-        public override Bounds bounds { get { return new Bounds(transform.position, Abs(Vector3.Scale(size, transform.lossyScale))); } }
+        public Bounds bounds { get { return new Bounds(transform.position, Abs(Vector3.Scale(size, transform.lossyScale))); } }
+        static Vector3 Abs(Vector3 v) { return new Vector3(Mathf.Abs(v.x), Mathf.Abs(v.y), Mathf.Abs(v.z)); }
     }
 
     public class ParticleSystem : Component

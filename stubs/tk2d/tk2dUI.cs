@@ -4,8 +4,8 @@ using UnityEngine;
 
 public class tk2dUICamera : MonoBehaviour
 {
-    // The raycast mask filtered by the camera's culling mask; the scene's UI camera sees the "UI" layer (host may set it).
-    public LayerMask FilteredMask = 1 << LayerMask.NameToLayer("UI");
+    // The raycast mask filtered by the camera's culling mask; the host sets it for the scene's UI camera.
+    public LayerMask FilteredMask;
 }
 
 public class tk2dUIItem : MonoBehaviour
