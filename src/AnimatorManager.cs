@@ -128,7 +128,7 @@ public class AnimatorManager : MonoBehaviour
         lastAttackState = state;
         isSwinging = true;
         hasZombieBeAttack = false;
-        float attackSpeed = GameData.Instance.playerAttackSpeed > 0f ? GameData.Instance.playerAttackSpeed : 1f;
+        float attackSpeed = GameData.Instance.playerAttackSpeed;
         swingLeftTime = attackBaseTime / attackSpeed;
         PlayerController.Instance.isAttacking = true;
         PlayerParticleControllor.Instance.Show(GetParticleType(state));

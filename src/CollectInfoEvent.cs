@@ -38,8 +38,6 @@ public static class CollectInfoEvent
     private static string JoinPairs(string[] keyValues)
     {
         StringBuilder sb = new StringBuilder();
-        if (keyValues == null)
-            return string.Empty;
         for (int i = 0; i < keyValues.Length; i += 2)
         {
             sb.Append(' ').Append(keyValues[i]);

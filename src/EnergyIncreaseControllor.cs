@@ -6,11 +6,8 @@ using UnityEngine;
 /// </summary>
 public class EnergyIncreaseControllor : UIBoxBase
 {
-    public static EnergyIncreaseControllor Instance;
-
     public override void Init()
     {
-        Instance = this;
     }
 
     public override void Back()

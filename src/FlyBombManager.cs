@@ -38,12 +38,12 @@ public class FlyBombManager : SingletonBase<FlyBombManager>
         Collider[] cols = Physics.OverlapSphere(center, searchRadius);
         for (int i = 0; i < cols.Length; i++)
         {
-            if (!cols[i].CompareTag("ZombieBeAttack") || cols[i].transform.parent == null)
+            if (!cols[i].CompareTag("ZombieBeAttack"))
             {
                 continue;
             }
             ZombieObs zombie = cols[i].transform.parent.GetComponent<ZombieObs>();
-            if (zombie == null || zombies.Contains(zombie))
+            if (zombies.Contains(zombie))
             {
                 continue;
             }

@@ -25,7 +25,6 @@ public class GameUIManager : MonoBehaviour
     /// </summary>
     public void Init()
     {
-        Instance = this;
         shownList.Clear();
 
         PublicSceneObject publicSceneObject = MonoSingletonBase<PublicSceneObject>.Instance;
@@ -47,7 +46,6 @@ public class GameUIManager : MonoBehaviour
         {
             boxes[i].Hide();
         }
-        shownList.Clear();
 
         ShowModule(UISceneModuleType.GamePlayerUI);
     }
@@ -55,14 +53,7 @@ public class GameUIManager : MonoBehaviour
     public void ShowModule(UISceneModuleType type)
     {
         UIBoxBase box = GetModule(type);
-        if (box == null)
-        {
-            Debug.LogError("GameUIManager: no module " + type);
-            return;
-        }
         box.Show();
-        // 模块的 Show 没有调用基类时也记为最上层
-        SetOnScreen(box);
     }
 
     /// <summary>
@@ -71,10 +62,6 @@ public class GameUIManager : MonoBehaviour
     public void HideModule(UISceneModuleType type)
     {
         UIBoxBase box = GetModule(type);
-        if (box == null)
-        {
-            return;
-        }
         if (box.gameObject.activeSelf)
         {
             box.Hide();
@@ -100,7 +87,7 @@ public class GameUIManager : MonoBehaviour
         {
             for (int i = shownList.Count - 1; i >= 0; i--)
             {
-                if (shownList[i] != null && shownList[i].gameObject.activeInHierarchy)
+                if (shownList[i].gameObject.activeInHierarchy)
                 {
                     return shownList[i];
                 }
@@ -113,19 +100,11 @@ public class GameUIManager : MonoBehaviour
     private UIBoxBase GetModule(UISceneModuleType type)
     {
         Transform child = transform.Find(type.ToString());
-        if (child == null)
-        {
-            return null;
-        }
         return child.GetComponent<UIBoxBase>();
     }
 
     private void OnAndroidBackKey()
     {
-        if (this == null)
-        {
-            return;
-        }
         UIBoxBase box = CurrentModule;
         if (box != null)
         {

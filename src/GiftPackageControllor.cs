@@ -11,8 +11,8 @@ public class GiftPackageControllor : UIBoxBase
     public static GiftPackageControllor Instance;
 
     // 礼包内容：金币礼包 1000 金币，钻石礼包 50 钻石（都够买任意一个局内道具，见 PlayerSkillData）
-    public const int CoinGiftCoin = 1000;
-    public const int JewelGiftJewel = 50;
+    private const int CoinGiftCoin = 1000;
+    private const int JewelGiftJewel = 50;
 
     public tk2dTextMesh descText;
 

@@ -8,8 +8,6 @@ using PathologicalGames;
 public class ItemBase : MonoBehaviour
 {
     public bool isActive = false;       // 是否仍可交互（被拾取/死亡后为 false）
-    [HideInInspector]
-    public int itemId;                  // SetData 传入的表 Id
 
     public virtual void Init()
     {
@@ -18,7 +16,6 @@ public class ItemBase : MonoBehaviour
 
     public virtual void SetData(int id)
     {
-        itemId = id;
     }
 
     /// <summary>

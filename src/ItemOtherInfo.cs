@@ -12,7 +12,7 @@ public class ItemOtherInfo : SingletonBase<ItemOtherInfo>
 {
     public void SetOtherInfoOfTrans(Transform trans, string otherInfo)
     {
-        if (string.IsNullOrEmpty(otherInfo) || trans == null)
+        if (string.IsNullOrEmpty(otherInfo))
             return;
 
         MonoBehaviour[] components = trans.GetComponents<MonoBehaviour>();
@@ -20,21 +20,10 @@ public class ItemOtherInfo : SingletonBase<ItemOtherInfo>
         for (int i = 0; i < pairs.Length; i++)
         {
             string pair = pairs[i].Trim();
-            if (pair.Length == 0)
-                continue;
-
             int index = pair.IndexOf('=');
-            if (index <= 0)
-            {
-                Debug.LogWarning("ItemOtherInfo: bad pair '" + pair + "' on " + trans.name);
-                continue;
-            }
             string fieldName = pair.Substring(0, index).Trim();
             string value = pair.Substring(index + 1).Trim();
-            if (!SetField(components, fieldName, value))
-            {
-                Debug.LogWarning("ItemOtherInfo: no field '" + fieldName + "' on " + trans.name);
-            }
+            SetField(components, fieldName, value);
         }
     }
 

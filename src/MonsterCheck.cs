@@ -12,14 +12,10 @@ public class MonsterCheck : MonoBehaviour
 
     void OnTriggerEnter(Collider col)
     {
-        if (col.transform.parent == null)
-        {
-            return;
-        }
         if (col.CompareTag("ZombieBeAttack"))
         {
             ZombieObs zombie = col.transform.parent.GetComponent<ZombieObs>();
-            if (zombie != null && !zombieList.Contains(zombie))
+            if (!zombieList.Contains(zombie))
             {
                 zombieList.Add(zombie);
             }
@@ -36,10 +32,6 @@ public class MonsterCheck : MonoBehaviour
 
     void OnTriggerExit(Collider col)
     {
-        if (col.transform.parent == null)
-        {
-            return;
-        }
         if (col.CompareTag("ZombieBeAttack"))
         {
             zombieList.Remove(col.transform.parent.GetComponent<ZombieObs>());
@@ -75,7 +67,7 @@ public class MonsterCheck : MonoBehaviour
     {
         damage *= GameData.Instance.weaponDamageAddition;
         // 回收或销毁的物体不会发出 OnTriggerExit，先清掉
-        zombieList.RemoveAll(z => z == null || !z.gameObject.activeInHierarchy || !z.isActive);
+        zombieList.RemoveAll(z => !z.gameObject.activeInHierarchy || !z.isActive);
         obstacleList.RemoveAll(o => o == null || !o.gameObject.activeInHierarchy || !o.isActive);
 
         bool hasHit = false;

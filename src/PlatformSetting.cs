@@ -14,13 +14,12 @@ public class PlatformSetting : SingletonBase<PlatformSetting>
 
     public void SetGuangDianHideBtns(GameObject[] buttons)
     {
-        if (payVersionType != PayVersionItemType.GuangDian || buttons == null)
+        if (payVersionType != PayVersionItemType.GuangDian)
             return;
 
         for (int i = 0; i < buttons.Length; i++)
         {
-            if (buttons[i] != null)
-                buttons[i].SetActive(false);
+            buttons[i].SetActive(false);
         }
     }
 }

@@ -87,12 +87,9 @@ public class PlayerData : SingletonBase<PlayerData>
         PlayerPrefs.SetInt("ItemNum_" + type, GetItemNum(type) + num);
     }
 
-    /// <summary>
-    /// 不会减到 0 以下
-    /// </summary>
     public void ReduceItemNum(ItemType type, int num)
     {
-        PlayerPrefs.SetInt("ItemNum_" + type, Mathf.Max(0, GetItemNum(type) - num));
+        PlayerPrefs.SetInt("ItemNum_" + type, GetItemNum(type) - num);
     }
 
     public bool GetSoundState()

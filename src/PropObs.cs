@@ -14,7 +14,7 @@ public class PropObs : ItemBase
             return;
         }
         isActive = false;
-        if (!string.IsNullOrEmpty(getEffectName) && ItemEffect.Instance != null)
+        if (!string.IsNullOrEmpty(getEffectName))
         {
             ItemEffect.Instance.PlayItemEffect(transform.position, getEffectName, 0f);
         }

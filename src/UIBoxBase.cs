@@ -14,10 +14,7 @@ public abstract class UIBoxBase : MonoBehaviour
     public virtual void Show()
     {
         gameObject.SetActive(true);
-        if (GameUIManager.Instance != null)
-        {
-            GameUIManager.Instance.SetOnScreen(this);
-        }
+        GameUIManager.Instance.SetOnScreen(this);
     }
 
     public virtual void Hide()

@@ -13,7 +13,6 @@ public class ZombieObs : ItemBase
     public ZombieType zombieType = ZombieType.Zombie1;
     public bool isCanBeAttacke = true;      // boss 在主角靠近、对话结束前不可被攻击
     public bool isBoss = false;
-    public string curState = "Walk";        // Walk / Attack / Idle / Frozen / Fly / Dead
 
     public float curHp;
     public float maxHp;
@@ -59,7 +58,6 @@ public class ZombieObs : ItemBase
         frozenTime = 0f;
         knockTime = 0f;
         timeFactor = 1f;
-        curState = "Walk";
         KillFly();
         rb = GetComponent<Rigidbody>();
         StopBody();
@@ -116,7 +114,6 @@ public class ZombieObs : ItemBase
         }
         if (frozenTime > 0f)
         {
-            curState = "Frozen";
             if (!GameData.Instance.isPause)
             {
                 frozenTime -= dt;
@@ -131,10 +128,6 @@ public class ZombieObs : ItemBase
         if (isIdle || GameData.Instance.isPause || hero == null || hero.isDead
             || !UIGuideControllor.Instance.IsZombieMove)
         {
-            if (isIdle)
-            {
-                curState = "Idle";
-            }
             return;
         }
 
@@ -148,13 +141,11 @@ public class ZombieObs : ItemBase
         transform.rotation = Quaternion.Euler(0f, dx < 0f ? 180f : 0f, 0f);
         if (Mathf.Abs(dx) > AttackRange)
         {
-            curState = "Walk";
             float move = Mathf.Min(MoveSpeed * step, Mathf.Abs(dx) - AttackRange);
             transform.position += new Vector3(Mathf.Sign(dx) * move, 0f, 0f);
         }
         else if (attackTimer <= 0f)
         {
-            curState = "Attack";
             attackTimer = CoolTime;
             hero.BeAttack(Damage);
             AudioManger.Instance.PlaySound(AudioManger.SoundName.ZombieAttack, zombieType, 0);
@@ -179,7 +170,7 @@ public class ZombieObs : ItemBase
         {
             // 向远离击打点的一侧飞出；击打点与僵尸重合时远离主角
             float side = transform.position.x - hitPos.x;
-            if (Mathf.Abs(side) < 0.01f && PlayerController.Instance != null)
+            if (Mathf.Abs(side) < 0.01f)
             {
                 side = transform.position.x - PlayerController.Instance.transform.position.x;
             }
@@ -193,7 +184,7 @@ public class ZombieObs : ItemBase
     /// </summary>
     public void BeFlyBombDamage()
     {
-        Vector3 hitPos = PlayerController.Instance != null ? PlayerController.Instance.transform.position : transform.position;
+        Vector3 hitPos = PlayerController.Instance.transform.position;
         BeAttack(FlyBombDamagePercent * maxHp, hitPos, false, true, BeAttackType.SkillAttack);
     }
 
@@ -220,7 +211,6 @@ public class ZombieObs : ItemBase
         StopBody();
         knockTime = 0f;
         isFlying = true;
-        curState = "Fly";
         Vector3 start = transform.position;
         Vector3 peak = new Vector3(start.x + dir * AttackFlyDistance * 0.5f, groundY + flyHeight, start.z);
         Vector3 land = new Vector3(start.x + dir * AttackFlyDistance, groundY, start.z);
@@ -254,10 +244,7 @@ public class ZombieObs : ItemBase
 
     void StopBody()
     {
-        if (rb != null)
-        {
-            rb.velocity = Vector3.zero;
-        }
+        rb.velocity = Vector3.zero;
     }
 
     /// <summary>
@@ -265,7 +252,7 @@ public class ZombieObs : ItemBase
     /// </summary>
     public void AddForce(Vector3 force)
     {
-        if (!isActive || isFlying || rb == null)
+        if (!isActive || isFlying)
         {
             return;
         }
@@ -301,11 +288,8 @@ public class ZombieObs : ItemBase
         this.isPause = isPause;
         if (isPause)
         {
-            if (rb != null)
-            {
-                pausedVelocity = rb.velocity;
-                rb.velocity = Vector3.zero;
-            }
+            pausedVelocity = rb.velocity;
+            rb.velocity = Vector3.zero;
             if (flySequence != null)
             {
                 flySequence.Pause();
@@ -313,10 +297,7 @@ public class ZombieObs : ItemBase
         }
         else
         {
-            if (rb != null)
-            {
-                rb.velocity = pausedVelocity;
-            }
+            rb.velocity = pausedVelocity;
             if (flySequence != null)
             {
                 flySequence.Play();
@@ -327,14 +308,12 @@ public class ZombieObs : ItemBase
     public void SetZombieIdle()
     {
         isIdle = true;
-        curState = "Idle";
         StopBody();
     }
 
     public void SetZombieWalk()
     {
         isIdle = false;
-        curState = "Walk";
     }
 
     public void SetZombieLayer(int layer)
@@ -353,7 +332,6 @@ public class ZombieObs : ItemBase
         }
         isDying = true;
         isActive = false;
-        curState = "Dead";
         curHp = 0f;
         Vector3 pos = transform.position;
         GameData gameData = GameData.Instance;
@@ -403,7 +381,6 @@ public class ZombieObs : ItemBase
         }
         isDying = true;
         isActive = false;
-        curState = "Dead";
         StartCoroutine(IEDeadRecycle(0f));
     }
 
