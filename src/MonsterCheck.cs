@@ -52,12 +52,9 @@ public class MonsterCheck : MonoBehaviour
         pos.x = Mathf.Abs(pos.x) * sign;
         transform.localPosition = pos;
         BoxCollider box = GetComponent<BoxCollider>();
-        if (box != null)
-        {
-            Vector3 center = box.center;
-            center.x = Mathf.Abs(center.x) * sign;
-            box.center = center;
-        }
+        Vector3 center = box.center;
+        center.x = Mathf.Abs(center.x) * sign;
+        box.center = center;
     }
 
     /// <summary>
@@ -68,7 +65,7 @@ public class MonsterCheck : MonoBehaviour
         damage *= GameData.Instance.weaponDamageAddition;
         // 回收或销毁的物体不会发出 OnTriggerExit，先清掉
         zombieList.RemoveAll(z => !z.gameObject.activeInHierarchy || !z.isActive);
-        obstacleList.RemoveAll(o => o == null || !o.gameObject.activeInHierarchy || !o.isActive);
+        obstacleList.RemoveAll(o => !o.gameObject.activeInHierarchy || !o.isActive);
 
         bool hasHit = false;
         Vector3 hitPos = PlayerController.Instance.transform.position;
@@ -88,7 +85,7 @@ public class MonsterCheck : MonoBehaviour
                 hasHit = true;
             }
         }
-        if (hasHit && HitControl.Instance != null)
+        if (hasHit)
         {
             HitControl.Instance.AddHit();
         }

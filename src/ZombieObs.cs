@@ -125,7 +125,7 @@ public class ZombieObs : ItemBase
             return;
         }
         PlayerController hero = PlayerController.Instance;
-        if (isIdle || GameData.Instance.isPause || hero == null || hero.isDead
+        if (isIdle || GameData.Instance.isPause || hero.isDead
             || !UIGuideControllor.Instance.IsZombieMove)
         {
             return;

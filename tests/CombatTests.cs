@@ -45,11 +45,25 @@ public class CombatTests
         return z;
     }
 
-    // A prop or trap placed the way PropGroup places one, dx ahead of the hero.
-    static ItemBase Place(string prefab, float dx)
+    // The table rows a prop's or zombie's prefab comes from.
+    static int PropId(string prefab)
     {
         int id = 1;
         while (PropItemData.Instance.GetPrefableName(id) != prefab) id++;
+        return id;
+    }
+
+    static int ZombieId(ZombieObs z)
+    {
+        int id = 1;
+        while (z.name != ZombieItemData.Instance.GetPrefableName(id) + "(Clone)") id++;
+        return id;
+    }
+
+    // A prop or trap placed the way PropGroup places one, dx ahead of the hero.
+    static ItemBase Place(string prefab, float dx)
+    {
+        int id = PropId(prefab);
         Transform t = PoolManager.Pools["ItemPool"].Spawn(prefab);
         t.position = Hero.transform.position + new Vector3(dx, 0f, 0f);
         ItemBase item = t.GetComponent<ItemBase>();
@@ -200,8 +214,8 @@ public class CombatTests
                 if (a.isActive) continue;
                 // A kill adds its score, MP, kill count and (at its rate) its coins; it leaves the list after its death.
                 dead.Add(a);
-                score += ZombieItemData.Instance.GetAddScore(a.itemId);
-                mp += ZombieItemData.Instance.GetAddMP(a.itemId);
+                score += ZombieItemData.Instance.GetAddScore(ZombieId(a));
+                mp += ZombieItemData.Instance.GetAddMP(ZombieId(a));
                 Assert.Contains(a.transform, Zombies());
             }
             Assert.Equal(kills + dead.Count, Data.curKillCount);
@@ -212,7 +226,7 @@ public class CombatTests
         Assert.Equal(3, dead.Count);
         Assert.True(heavy > 0);
         var sums = new List<int> { 0 };
-        foreach (ZombieObs a in dead) foreach (int sum in sums.ToArray()) sums.Add(sum + ZombieItemData.Instance.GetAddCoin(a.itemId));
+        foreach (ZombieObs a in dead) foreach (int sum in sums.ToArray()) sums.Add(sum + ZombieItemData.Instance.GetAddCoin(ZombieId(a)));
         Assert.Contains(Data.curCoin - coins, sums);
         Assert.True(Data.curCoin > coins);
         foreach (ZombieObs a in dead) Assert.False(a.gameObject.activeSelf || Zombies().Contains(a.transform));
@@ -298,7 +312,7 @@ public class CombatTests
                 Assert.Equal(hp, Data.curHp);
                 RunUntil(() => Data.curHp < hp, 2f);
             }
-            Assert.Equal(hp - ObstacleData.Instance.GetDamage(obstacle.itemId), Data.curHp);
+            Assert.Equal(hp - ObstacleData.Instance.GetDamage(PropId(trap)), Data.curHp);
             TestScene.Run(0.4f);
             Assert.True(Hero.transform.position.x - x > 5f, trap + " did not push");
             Assert.True(obstacle.gameObject.activeSelf);
