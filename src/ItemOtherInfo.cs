@@ -27,7 +27,7 @@ public class ItemOtherInfo : SingletonBase<ItemOtherInfo>
         }
     }
 
-    private bool SetField(MonoBehaviour[] components, string fieldName, string value)
+    private void SetField(MonoBehaviour[] components, string fieldName, string value)
     {
         for (int i = 0; i < components.Length; i++)
         {
@@ -51,8 +51,7 @@ public class ItemOtherInfo : SingletonBase<ItemOtherInfo>
                 continue;
 
             field.SetValue(components[i], converted);
-            return true;
+            return;
         }
-        return false;
     }
 }
