@@ -107,6 +107,7 @@ public class EnvironmentControl : MonoBehaviour
     void GenerateNext()
     {
         Transform newPart = GetRandomPart();
+        DealBgByQuality(newPart.Find("BG").gameObject);
         newPart.parent = transform;
         envList.Add(newPart);
         int envListLen = envList.Count - 1;
@@ -161,7 +162,6 @@ public class EnvironmentControl : MonoBehaviour
     {
         int len = envParts.Length;
         int index = Random.Range(0,len);
-        index = 0;
         Transform tran = pool.Spawn(envParts[index].name);
         return tran;
     }

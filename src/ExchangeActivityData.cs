@@ -1,4 +1,5 @@
 using UnityEngine;
+using System.Globalization;
 
 /// <summary>
 /// 彩蛋兑换活动配置。
@@ -42,6 +43,6 @@ public class ExchangeActivityData : IData
 	/// </summary>
 	public float GetProbability()
 	{
-		return float.Parse(GetProperty("Probability", ActivityId));
+		return float.Parse(GetProperty("Probability", ActivityId), CultureInfo.InvariantCulture);
 	}
 }

@@ -1062,7 +1062,7 @@ public class GamePlayerUIControllor : UIBoxBase
                     rightBtnUIItem.SimulateOnDown();
                 }
             }
-            else
+            else if (!leftBtnUIItem.IsPressed && !rightBtnUIItem.IsPressed)
                 btnName = string.Empty;
         }
         else if (!string.IsNullOrEmpty(btnName))

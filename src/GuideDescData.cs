@@ -1,4 +1,5 @@
 using UnityEngine;
+using System.Globalization;
 
 /// <summary>
 /// 新手引导步骤表，Id = 步骤 1..5。
@@ -72,6 +73,6 @@ public class GuideDescData : IData
 	private Vector3 ParseVector3(string str)
 	{
 		string[] valueArray = str.Split('*');
-		return new Vector3(float.Parse(valueArray[0]), float.Parse(valueArray[1]), float.Parse(valueArray[2]));
+		return new Vector3(float.Parse(valueArray[0], CultureInfo.InvariantCulture), float.Parse(valueArray[1], CultureInfo.InvariantCulture), float.Parse(valueArray[2], CultureInfo.InvariantCulture));
 	}
 }

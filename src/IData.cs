@@ -37,15 +37,14 @@ public class IData
         int row = levelArray.Length;
         int line = levelArray[0].Length;
 
-        // Row 0 is the header. "h\r\n1\r\n2\r\n" splits into "h", "\n1", "\n2", "\n"; the last is
-        // blank, so DataRow ends at 2.
+        // Row 0 is the header. "h\r\n1\r\n2\r\n" splits into "h", "\n1", "\n2", "\n"; each blank
+        // line is skipped and not counted, so DataRow ends at 2.
         DataRow = row - 1;
         for (int i = 1; i < row; i++)
         {
             if (levelArray[i][0] == "\n" || levelArray[i][0] == string.Empty)
             {
-                row--;
-                this.DataRow = row - 1;
+                this.DataRow--;
             }
             else
             {

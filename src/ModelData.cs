@@ -1,4 +1,5 @@
 using UnityEngine;
+using System.Globalization;
 
 /// <summary>
 /// 主角模型表，Id = 类型*100 + 等级（101 为类型 1 的 1 级）。
@@ -37,7 +38,7 @@ public class ModelData : IData
 
 	public float GetHP(int Id)
 	{
-		return float.Parse(GetProperty("HP", Id));
+		return float.Parse(GetProperty("HP", Id), CultureInfo.InvariantCulture);
 	}
 
 	/// <summary>
@@ -45,7 +46,7 @@ public class ModelData : IData
 	/// </summary>
 	public float GetSpeed(int Id)
 	{
-		return float.Parse(GetProperty("Speed", Id));
+		return float.Parse(GetProperty("Speed", Id), CultureInfo.InvariantCulture);
 	}
 
 	/// <summary>
@@ -53,7 +54,7 @@ public class ModelData : IData
 	/// </summary>
 	public float GetViolentTime(int Id)
 	{
-		return float.Parse(GetProperty("ViolentTime", Id));
+		return float.Parse(GetProperty("ViolentTime", Id), CultureInfo.InvariantCulture);
 	}
 
 	/// <summary>
@@ -61,32 +62,32 @@ public class ModelData : IData
 	/// </summary>
 	public float GetCritRate(int Id)
 	{
-		return float.Parse(GetProperty("CritRate", Id));
+		return float.Parse(GetProperty("CritRate", Id), CultureInfo.InvariantCulture);
 	}
 
 	public float GetAttack(int Id)
 	{
-		return float.Parse(GetProperty("Attack", Id));
+		return float.Parse(GetProperty("Attack", Id), CultureInfo.InvariantCulture);
 	}
 
 	public float GetAttackSpeed(int Id)
 	{
-		return float.Parse(GetProperty("AttackSpeed", Id));
+		return float.Parse(GetProperty("AttackSpeed", Id), CultureInfo.InvariantCulture);
 	}
 
 	public float GetAttack1AddDamage(int Id)
 	{
-		return float.Parse(GetProperty("Attack1AddDamage", Id));
+		return float.Parse(GetProperty("Attack1AddDamage", Id), CultureInfo.InvariantCulture);
 	}
 
 	public float GetAttack2AddDamage(int Id)
 	{
-		return float.Parse(GetProperty("Attack2AddDamage", Id));
+		return float.Parse(GetProperty("Attack2AddDamage", Id), CultureInfo.InvariantCulture);
 	}
 
 	public float GetAttack3AddDamage(int Id)
 	{
-		return float.Parse(GetProperty("Attack3AddDamage", Id));
+		return float.Parse(GetProperty("Attack3AddDamage", Id), CultureInfo.InvariantCulture);
 	}
 
 	/// <summary>

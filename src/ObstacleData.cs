@@ -1,4 +1,5 @@
 using UnityEngine;
+using System.Globalization;
 /// <summary>
 /// 障碍类
 /// </summary>
@@ -31,7 +32,7 @@ public class ObstacleData : IData {
     public float GetDamage(int id)
     {
         string Damage = GetProperty("Damage", id);
-        // float.Parse follows the current culture, so the file's decimal separator must match it.
-        return float.Parse(Damage);
+        // The file's decimals use a dot whatever the device's culture.
+        return float.Parse(Damage, CultureInfo.InvariantCulture);
     }
 }

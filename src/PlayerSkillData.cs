@@ -1,4 +1,5 @@
 using UnityEngine;
+using System.Globalization;
 
 /// <summary>
 /// 局内道具按钮表，Id 与 PlayerSkillItemType 的值一致：1 护盾，2 飞弹，3 子弹时间。
@@ -32,7 +33,7 @@ public class PlayerSkillData : IData
 	/// </summary>
 	public float GetSkillTime(int Id)
 	{
-		return float.Parse(GetProperty("SkillTime", Id));
+		return float.Parse(GetProperty("SkillTime", Id), CultureInfo.InvariantCulture);
 	}
 
 	/// <summary>

@@ -1,4 +1,5 @@
 using UnityEngine;
+using System.Globalization;
 
 /// <summary>
 /// Singleton table, loaded from Data/PropConfigData on first access to Instance.
@@ -47,7 +48,7 @@ public class PropConfigData : IData {
 	{
 		string t = GetProperty ( "Time", id );
 		float r;
-		bool l = float.TryParse ( t, out r );
+		bool l = float.TryParse ( t, NumberStyles.Float, CultureInfo.InvariantCulture, out r );
 		if( l )
 		{
 			return r;
@@ -62,7 +63,7 @@ public class PropConfigData : IData {
     {
         string t = GetProperty(name, id);
         float r;
-        bool l = float.TryParse(t, out r);
+        bool l = float.TryParse(t, NumberStyles.Float, CultureInfo.InvariantCulture, out r);
         if (l)
         {
             return r;

@@ -1,4 +1,5 @@
 using UnityEngine;
+using System.Globalization;
 
 /// <summary>
 /// Loaded once on first access to Instance; RefreshData re-reads it.
@@ -32,7 +33,7 @@ public class PropData : IData {
 	/// </summary>
 	public float GetTime(int Id)
 	{
-		return float.Parse(GetProperty("Time",Id));
+		return float.Parse(GetProperty("Time",Id), CultureInfo.InvariantCulture);
 	}
 
 	public int GetScore(int Id)

@@ -1,6 +1,7 @@
 using UnityEngine;
 using System.Collections.Generic;
 using PathologicalGames;
+using System.Globalization;
 /// <summary>
 /// Spawns one grid cell's props from the ItemPool using parsed PropItemStru data.
 /// </summary>
@@ -33,7 +34,7 @@ public class PropGroup : MonoBehaviour
             itemStru.itemId = partArr[0];
             itemStru.prefabName = PropItemData.Instance.GetPrefableName(int.Parse(itemStru.itemId));
             string[] positionArr = partArr[2].Split('*');
-            Vector3 position = new Vector3(float.Parse(positionArr[0]), float.Parse(positionArr[1]), float.Parse(positionArr[2]));
+            Vector3 position = new Vector3(float.Parse(positionArr[0], CultureInfo.InvariantCulture), float.Parse(positionArr[1], CultureInfo.InvariantCulture), float.Parse(positionArr[2], CultureInfo.InvariantCulture));
             itemStru.position = position;
             Quaternion rotation;
             // An empty rotation or the identity quaternion skips the parse.
@@ -44,7 +45,7 @@ public class PropGroup : MonoBehaviour
             else
             {
                 string[] rotationArr = partArr[3].Split('*');
-                rotation = new Quaternion(float.Parse(rotationArr[0]), float.Parse(rotationArr[1]), float.Parse(rotationArr[2]), float.Parse(rotationArr[3]));
+                rotation = new Quaternion(float.Parse(rotationArr[0], CultureInfo.InvariantCulture), float.Parse(rotationArr[1], CultureInfo.InvariantCulture), float.Parse(rotationArr[2], CultureInfo.InvariantCulture), float.Parse(rotationArr[3], CultureInfo.InvariantCulture));
             }
             itemStru.rotation = rotation;
             if (partArr.Length >= 5)
@@ -57,7 +58,7 @@ public class PropGroup : MonoBehaviour
                 else
                 {
                     string[] scaleArr = partArr[4].Split('*');
-                    scale = new Vector3(float.Parse(scaleArr[0]), float.Parse(scaleArr[1]), float.Parse(scaleArr[2]));
+                    scale = new Vector3(float.Parse(scaleArr[0], CultureInfo.InvariantCulture), float.Parse(scaleArr[1], CultureInfo.InvariantCulture), float.Parse(scaleArr[2], CultureInfo.InvariantCulture));
                 }
                 itemStru.scale = scale;
             }

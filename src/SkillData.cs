@@ -1,4 +1,5 @@
 using UnityEngine;
+using System.Globalization;
 
 /// <summary>
 /// Loaded once on first access; no reload, so edits need a new run.
@@ -34,17 +35,17 @@ public class SkillData : IData {
 	/// </summary>
 	public float GetDamage(int Id)
 	{
-		return float.Parse (GetProperty("Damage",Id));
+		return float.Parse (GetProperty("Damage",Id), CultureInfo.InvariantCulture);
 	}
 
 	public float GetLastTime(int Id)
 	{
-		return float.Parse (GetProperty("LastTime",Id));
+		return float.Parse (GetProperty("LastTime",Id), CultureInfo.InvariantCulture);
 	}
 
     public float GetInterval(int Id)
     {
-        return float.Parse(GetProperty("Interval", Id));
+        return float.Parse(GetProperty("Interval", Id), CultureInfo.InvariantCulture);
     }
 
     /// <summary>
@@ -52,7 +53,7 @@ public class SkillData : IData {
     /// </summary>
     public float GetCDTime(int Id)
 	{
-		return float.Parse (GetProperty("CD",Id));
+		return float.Parse (GetProperty("CD",Id), CultureInfo.InvariantCulture);
 	}
 
 	public string GetUpgradeCostType(int Id)
@@ -101,21 +102,21 @@ public class SkillData : IData {
 
     public float GetAttackZombieBackForce(int Id)
     {
-        return float.Parse(GetProperty("AttackZombieBackForce", Id));
+        return float.Parse(GetProperty("AttackZombieBackForce", Id), CultureInfo.InvariantCulture);
     }
 
     public float GetDelayTime(int Id)
     {
-        return float.Parse(GetProperty("DelayTime", Id));
+        return float.Parse(GetProperty("DelayTime", Id), CultureInfo.InvariantCulture);
     }
 
     public float GetShakeTime(int Id)
     {
-        return float.Parse(GetProperty("ShakeTime", Id));
+        return float.Parse(GetProperty("ShakeTime", Id), CultureInfo.InvariantCulture);
     }
 
     public float GetShakeDelayTime(int Id)
     {
-        return float.Parse(GetProperty("ShakeDelayTime", Id));
+        return float.Parse(GetProperty("ShakeDelayTime", Id), CultureInfo.InvariantCulture);
     }
 }

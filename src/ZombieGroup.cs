@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
+using System.Globalization;
 
 /// <summary>
 /// 一波僵尸的数据结构；
@@ -172,7 +173,7 @@ public class ZombieGroup : MonoBehaviour
             stru.itemId = subStrList[0];
             stru.prefabName = ZombieItemData.Instance.GetPrefableName(int.Parse(stru.itemId));
             string[] valueArray = subStrList[2].Split('*');
-            Vector3 vector3Position = new Vector3(float.Parse(valueArray[0]), float.Parse(valueArray[1]), float.Parse(valueArray[2]));
+            Vector3 vector3Position = new Vector3(float.Parse(valueArray[0], CultureInfo.InvariantCulture), float.Parse(valueArray[1], CultureInfo.InvariantCulture), float.Parse(valueArray[2], CultureInfo.InvariantCulture));
             stru.position = vector3Position;
             // The position type is parsed from its enum name.
             stru.positionType = (PositionType)System.Enum.Parse(typeof(PositionType), subStrList[3]);
@@ -185,7 +186,7 @@ public class ZombieGroup : MonoBehaviour
             else
             {
                 string[] rotationvalueArray = subStrList[4].Split('*');
-                rotation = new Quaternion(float.Parse(rotationvalueArray[0]), float.Parse(rotationvalueArray[1]), float.Parse(rotationvalueArray[2]), float.Parse(rotationvalueArray[3]));
+                rotation = new Quaternion(float.Parse(rotationvalueArray[0], CultureInfo.InvariantCulture), float.Parse(rotationvalueArray[1], CultureInfo.InvariantCulture), float.Parse(rotationvalueArray[2], CultureInfo.InvariantCulture), float.Parse(rotationvalueArray[3], CultureInfo.InvariantCulture));
             }
             stru.rotation = rotation;
             if (subStrList.Length >= 6)
@@ -198,7 +199,7 @@ public class ZombieGroup : MonoBehaviour
                 else
                 {
                     string[] scalevalueArray = subStrList[5].Split('*');
-                    scale = new Vector3(float.Parse(scalevalueArray[0]), float.Parse(scalevalueArray[1]), float.Parse(scalevalueArray[2]));
+                    scale = new Vector3(float.Parse(scalevalueArray[0], CultureInfo.InvariantCulture), float.Parse(scalevalueArray[1], CultureInfo.InvariantCulture), float.Parse(scalevalueArray[2], CultureInfo.InvariantCulture));
                 }
                 stru.scale = scale;
             }
@@ -230,13 +231,13 @@ public class ZombieGroup : MonoBehaviour
         {
             string[] subStrList = strList[i].Split(':');
             ZombieWaveStru stru = new ZombieWaveStru();
-            stru.waitTime = float.Parse(subStrList[0]);
+            stru.waitTime = float.Parse(subStrList[0], CultureInfo.InvariantCulture);
             stru.zombieDataList = ExplainZombieListContentStr(subStrList[1]);
             if (subStrList.Length > 2)
             {
                 stru.showParticle = bool.Parse(subStrList[2]);
                 string[] valueArray = subStrList[3].Split('*');
-                stru.particlePosition = new Vector3(float.Parse(valueArray[0]), float.Parse(valueArray[1]), float.Parse(valueArray[2]));
+                stru.particlePosition = new Vector3(float.Parse(valueArray[0], CultureInfo.InvariantCulture), float.Parse(valueArray[1], CultureInfo.InvariantCulture), float.Parse(valueArray[2], CultureInfo.InvariantCulture));
             }
             else
             {

@@ -1,4 +1,5 @@
 using UnityEngine;
+using System.Globalization;
 
 /// <summary>
 /// 僵尸组表，Id 来自 SectionData 的 ZombieGroup:Id。
@@ -40,6 +41,6 @@ public class ZombieGroupData : IData
 	/// </summary>
 	public float GetDeltaTime(int Id)
 	{
-		return float.Parse(GetProperty("DeltaTime", Id));
+		return float.Parse(GetProperty("DeltaTime", Id), CultureInfo.InvariantCulture);
 	}
 }

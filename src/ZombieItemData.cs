@@ -1,3 +1,5 @@
+using System.Globalization;
+
 /// <summary>
 /// Row lookups come from the loaded "Data/ZombieItemData" table, keyed by column name and Id.
 /// </summary>
@@ -41,7 +43,7 @@ public class ZombieItemData : IData
     }
     /// <summary>
     /// The numeric getters parse on every call. An empty or non-numeric cell throws
-    /// FormatException, and float.Parse follows the device's current culture.
+    /// FormatException; decimals use a dot whatever the device's culture.
     /// </summary>
     public int GetEMonLv(int Id)
     {
@@ -53,22 +55,22 @@ public class ZombieItemData : IData
     }
     public float GetHP(int Id)
     {
-        return float.Parse(GetProperty("HP", Id));
+        return float.Parse(GetProperty("HP", Id), CultureInfo.InvariantCulture);
     }
 
     public float GetDamage(int Id)
     {
-        return float.Parse(GetProperty("Damage", Id));
+        return float.Parse(GetProperty("Damage", Id), CultureInfo.InvariantCulture);
     }
 
     public float GetCoolTime(int Id)
     {
-        return float.Parse(GetProperty("CoolTime", Id));
+        return float.Parse(GetProperty("CoolTime", Id), CultureInfo.InvariantCulture);
     }
 
     public float GetMoveSpeed(int Id)
     {
-        return float.Parse(GetProperty("MoveSpeed", Id));
+        return float.Parse(GetProperty("MoveSpeed", Id), CultureInfo.InvariantCulture);
     }
 
 
@@ -95,12 +97,12 @@ public class ZombieItemData : IData
 
     public float GetAddCoinRate(int id)
     {
-        return float.Parse(GetProperty("AddCoinRate", id));
+        return float.Parse(GetProperty("AddCoinRate", id), CultureInfo.InvariantCulture);
     }
 
     public float GetAddJewelRate(int id)
     {
-        return float.Parse(GetProperty("AddJewelRate", id));
+        return float.Parse(GetProperty("AddJewelRate", id), CultureInfo.InvariantCulture);
     }
 
     /// <summary>
@@ -129,23 +131,23 @@ public class ZombieItemData : IData
 
     public float GetFlyBombDamagePercent(int id)
     {
-        return float.Parse(GetProperty("FlyBombDamagePercent", id));
+        return float.Parse(GetProperty("FlyBombDamagePercent", id), CultureInfo.InvariantCulture);
     }
 
     public float GetAttackRange(int id)
     {
-        return float.Parse(GetProperty("AttackRange", id));
+        return float.Parse(GetProperty("AttackRange", id), CultureInfo.InvariantCulture);
     }
 
 
     public float GetAttackFlyDistance(int id)
     {
-        return float.Parse(GetProperty("AttackFlyDistance", id));
+        return float.Parse(GetProperty("AttackFlyDistance", id), CultureInfo.InvariantCulture);
     }
 
     public float GetAttackFlyLayDownTime(int id)
     {
-        return float.Parse(GetProperty("AttackFlyLayDownTime", id));
+        return float.Parse(GetProperty("AttackFlyLayDownTime", id), CultureInfo.InvariantCulture);
     }
 
 }

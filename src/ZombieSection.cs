@@ -1,6 +1,7 @@
 using UnityEngine;
 using System.Collections.Generic;
 using PathologicalGames;
+using System.Globalization;
 
 /// <summary>
 /// 关卡分段
@@ -174,7 +175,7 @@ public class ZombieSection : MonoBehaviour {
             string readFileContent = RoadGroupData.Instance.GetContent(Id);
 
             // The road text is one "prefabName:length" pair, e.g. "Road01:30.5" gives length 30.5;
-            // float.Parse uses the current culture.
+            // the dot is read the same whatever the device's culture.
             roadStru = ExplainRoadContentStr(readFileContent);
 
             //往缓存里，存储此路数据
@@ -205,7 +206,7 @@ public class ZombieSection : MonoBehaviour {
         string[] strArr = strContent.Split(':');
 
         roadStru.prefabName = strArr[0];
-        roadStru.roadLength = float.Parse(strArr[1]);
+        roadStru.roadLength = float.Parse(strArr[1], CultureInfo.InvariantCulture);
 
         return roadStru;
     }
@@ -269,9 +270,9 @@ public class ZombieSection : MonoBehaviour {
                 tmpTransform.parent = CreateSectionManager.Instance.transform;//防止在 当前脚本对象未激活的情况下调用Despawn
                 if (!tmpTransform.gameObject.activeSelf)
                 {
-                    // An inactive child ends the whole method, so the group object stays,
-                    // propGroupScr stays set and the section is not recycled on this call.
-                    return;
+                    // An inactive child is only moved off; the others are still despawned and the
+                    // group and section recycled.
+                    continue;
                 }
 
 

@@ -1,5 +1,7 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -53,7 +55,7 @@ public class DataTablesTests
     }
 
     [Fact]
-    public void Rules_MissingIdEmptyCellGuideRow6HitCountsWaveDefaults()
+    public void Rules_MissingIdEmptyCellGuideRow6HitCountsWaveDefaultsBlankLinesDecimals()
     {
         // A missing id gives "" to a raw getter and a FormatException to a parsing one; an empty cell reads as 0.
         Assert.Equal(string.Empty, ModelData.Instance.GetPrefabName(999));
@@ -72,5 +74,38 @@ public class DataTablesTests
         Assert.Equal(Quaternion.identity, zombie.rotation);
         Assert.Equal(Vector3.one, zombie.scale);
         Assert.Null(zombie.otherInfo);
+
+        // Blank lines in a table are skipped and not counted; the rows after them still load.
+        string file = Path.Combine(AppContext.BaseDirectory, "Resources", "Data", "BlankLineTest.csv");
+        File.WriteAllText(file, "Id,Name\n1,a\n\n\n2,b\n3,c\n");
+        try
+        {
+            BlankLineData table = new BlankLineData("Data/BlankLineTest");
+            Assert.Equal(3, table.GetDataRow());
+            Assert.Equal("c", table.Get("Name", 3));
+        }
+        finally
+        {
+            File.Delete(file);
+        }
+
+        // Decimals in the tables use a dot whatever the device's culture.
+        CultureInfo culture = CultureInfo.CurrentCulture;
+        CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+        try
+        {
+            Assert.Equal(30.5f, ZombieSection.ExplainRoadContentStr("RoadGroup01:30.5").roadLength);
+        }
+        finally
+        {
+            CultureInfo.CurrentCulture = culture;
+        }
+    }
+
+    // A table read through IData from a file the test writes beside the program.
+    class BlankLineData : IData
+    {
+        public BlankLineData(string fileName) { InitData(fileName); }
+        public string Get(string name, int id) { return GetProperty(name, id); }
     }
 }

@@ -70,6 +70,17 @@ public class StartRunTests
         TestScene.Run(1f);
         Assert.False(PlayerController.Instance.isWalking);
         Assert.Equal(x, Hero.position.x);
+
+        // A touch that slides from one move button onto the other, then off every button, still lets go when lifted.
+        Program.Execute("right");
+        TestScene.Run(0.1f);
+        Program.Execute("left");
+        TestScene.Run(0.1f);
+        Input.SetMousePosition(new Vector3(Screen.width / 2f, Screen.height / 2f, 0f));
+        TestScene.Run(0.1f);
+        Input.SetMouseButton(0, false);
+        TestScene.Run(0.1f);
+        Assert.False(PlayerController.Instance.isWalking);
     }
 
     [Fact]
@@ -80,6 +91,9 @@ public class StartRunTests
         CreateSectionManager sections = CreateSectionManager.Instance;
         Transform env = EnvironmentControl.Instance.transform;
         int envParts = env.childCount;
+        // A hidden prop in section 0's prop group does not keep the section from being recycled.
+        Transform props = Section(0).GetComponentInChildren<PropGroup>().transform;
+        props.GetChild(props.childCount - 1).gameObject.SetActive(false);
         Program.Execute("right");
         // Leaving section 0 (its road group's end trigger at 37) creates section 2; xMax (40) holds the hero
         // until the section's wave is cleared.
@@ -104,6 +118,7 @@ public class StartRunTests
         Assert.Empty(sections.roadLengthList);
         Assert.True(sections.CheckSectionRecycleById(0));
         Assert.Null(Section(0));
+        Assert.True(props == null);
         Assert.NotNull(Section(1));
         Assert.Equal(40f, cam.xMin);
         // RoadCheck: leaving road 2 (end trigger at 97) created road 4 and recycled road 0 (20 behind xMin).
@@ -115,6 +130,9 @@ public class StartRunTests
         Assert.True(envAdded);
         Assert.Equal(envParts + 1, env.childCount);
         Assert.InRange(env.GetChild(0).position.x, 39.9f, 40.1f);
+        // Every part, the added ones too, shows its own background only when the shared one is off.
+        for (int i = 0; i < env.childCount; i++)
+            Assert.Equal(!QualitySetting.IsHighQuality, env.GetChild(i).Find("BG").gameObject.activeSelf);
     }
 
     [Fact]
