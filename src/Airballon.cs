@@ -35,25 +35,30 @@ public class Airballon : MonoBehaviour
 	
 	void LateUpdate ()
 	{
+	    float movePos = 0;
 	    switch (direction)
 	    {
 	        case Direction.Left:
 	            transform.Translate(Vector3.left*speed*Time.deltaTime);
+	            movePos = -transform.localPosition.x;
 	            break;
             case Direction.Right:
                 transform.Translate(Vector3.right * speed * Time.deltaTime);
+                movePos = transform.localPosition.x;
                 break;
             case Direction.Up:
                 transform.Translate(Vector3.up * speed * Time.deltaTime);
+                movePos = transform.localPosition.y;
                 break;
             case Direction.Down:
                 transform.Translate(Vector3.down * speed * Time.deltaTime);
+                movePos = -transform.localPosition.y;
                 break;
 	    }
 
-	    // The threshold rises by width per recycle. With 3 children of width 10, each crossing
-	    // moves one child 30 units.
-	    if (transform.localPosition.y > nextPosY)
+	    // The position along the direction of travel is compared; the threshold rises by width per
+	    // recycle. With 3 children of width 10, each crossing moves one child 30 units.
+	    if (movePos > nextPosY)
 	    {
             switch (direction)
             {

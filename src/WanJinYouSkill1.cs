@@ -78,9 +78,10 @@ public class WanJinYouSkill1 : PlayerSkillBase
                 }
 
                 // Each damage tick fires one bullet effect from the skill's current position.
+                // Each bullet flies on its own on the particle controller, so it is recycled even when
+                // the next one is fired or the skill hides before it lands.
                 particle = SceneParticleController.Instance.PlayParticle("FX_zidan_jiatelin", transform.position, -1);
-                StopCoroutine("ParticleMove");
-                StartCoroutine("ParticleMove");
+                SceneParticleController.Instance.StartCoroutine(ParticleMove(particle));
             }
             float dt = Time.deltaTime;
             dTime -= dt;
@@ -92,7 +93,7 @@ public class WanJinYouSkill1 : PlayerSkillBase
 		AudioManger.Instance.StopSound(AudioManger.SoundName.AotemanSaiwenSkill2Sound);
     }
 
-    private IEnumerator ParticleMove()
+    private IEnumerator ParticleMove(Transform particle)
     {
         // At 40 units/s for 0.3 s, the bullet flies about 12 units before it is recycled.
         float time = 0.3f;

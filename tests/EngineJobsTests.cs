@@ -63,6 +63,14 @@ public class EngineJobsTests
         TestScene.Run(12f);
         Assert.True(air.localPosition.y > rise + 5f);
         Assert.Equal(new[] { ys[0], ys[1], ys[2] + 30f }, Array.ConvertAll(new[] { 0, 1, 2 }, i => air.GetChild(i).localPosition.y));
+
+        // At its default direction (right), once the group has passed a width, the last child is carried 3 widths left.
+        Airballon right = new GameObject("RightBalloons").AddComponent<Airballon>();
+        for (int i = 0; i < 3; i++) Child(right.transform, "Balloon" + i, i * 10f, 0f);
+        right.width = 10f;
+        right.speed = 5f;
+        TestScene.Run(2.5f);
+        Assert.Equal(new[] { 0f, 10f, -10f }, Array.ConvertAll(new[] { 0, 1, 2 }, i => right.transform.GetChild(i).localPosition.x));
     }
 
     static Transform Prefab(string name)

@@ -89,6 +89,8 @@ public class SkillsAndOffersTests
                 }
             }
         }
+        // Every bullet of WanJinYou's gun has been recycled, those still flying at the next shot or at the end too.
+        Assert.Null(GameObject.Find("FX_zidan_jiatelin(Clone)"));
     }
 
     [Fact]
