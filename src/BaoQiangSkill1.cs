@@ -59,7 +59,7 @@ public class BaoQiangSkill1 : PlayerSkillBase
             zombie = col.transform.parent.GetComponent<ZombieObs>();
             if (zombie != null)
             {
-                zombie.BeAttack(realDamage, transform.position + new Vector3(3, 0, 0), isCriti, canAttackFlyZombie, BeAttackType.SkillAttack);
+                zombie.BeAttack(realDamage, transform.position + new Vector3(faceRight ? 3 : -3, 0, 0), isCriti, canAttackFlyZombie, BeAttackType.SkillAttack);
                 AttackZombieBack(zombie);
             }
         }

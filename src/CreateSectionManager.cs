@@ -72,6 +72,7 @@ public class CreateSectionManager : MonoBehaviour
             {
                 // The test sections are repeated 100 times so a test run behaves like a long
                 // level; with 3 ids the list holds 300 entries.
+                sectionIdList.Clear();
                 for (int w = 0; w < 100; w++)
                 {
                     for (int i = 0; i < testSectionIdArr.Length; i++)

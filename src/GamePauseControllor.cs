@@ -15,7 +15,7 @@ public class GamePauseControllor : UIBoxBase
 
     public override void Show()
     {
-        // 死亡动作期间（返回键）不暂停：暂停中 GameController.Dead 会被忽略，复活界面就不会出现
+        // 死亡动作期间（返回键）不暂停
         if (PlayerController.Instance.isDead)
             return;
         base.Show();

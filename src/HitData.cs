@@ -31,6 +31,7 @@ public class HitData : IData
     public void RefreshData()
     {
         InitData("Data/HitData");
+        limitCount = null;
     }
 
     /// <summary>

@@ -111,8 +111,8 @@ public class HuaXiaoLeiSkill1 : PlayerSkillBase
 			zombie=col.transform.parent.GetComponent<ZombieObs>();
 			if (zombie!=null)
 			{
-				// The hit point is set 3 units along +x from the skill, whichever way it faces.
-				zombie.BeAttack(realDamage,this.transform.position+new Vector3(3f,0f,0f),isCriti,canAttackFlyZombie,BeAttackType.SkillAttack);
+				// The hit point is set 3 units ahead of the skill, in the direction it was cast.
+				zombie.BeAttack(realDamage,this.transform.position+new Vector3(faceRight?3f:-3f,0f,0f),isCriti,canAttackFlyZombie,BeAttackType.SkillAttack);
 				AttackZombieBack(zombie);
 
 			}

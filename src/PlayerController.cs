@@ -226,7 +226,7 @@ public class PlayerController : MonoBehaviour
         float countTime = 1.2f;
         while (countTime > 0)
         {
-            if (GameData.Instance.isPause)
+            while (GameData.Instance.isPause)
             {
                 yield return null;
             }

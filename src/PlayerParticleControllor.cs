@@ -124,8 +124,7 @@ public class PlayerParticleControllor : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Facing is read again here, not remembered from Show. If the hero turns while an attack
-	/// plays, the other side's instance is stopped and the one that was playing stays active.
+	/// The instance that Show activated is stopped, even if the hero has turned since.
 	/// </summary>
 	public void Hide (PlayerParticleType particleType)
 	{
@@ -135,7 +134,7 @@ public class PlayerParticleControllor : MonoBehaviour
 			protectShieldPS.gameObject.SetActive(false);
 			break;
 		case PlayerParticleType.Attack1:
-			if (PlayerController.Instance.curFaceDirection==FaceDirection.Right)
+			if (attack1PS.gameObject.activeSelf)
 			{
 				attack1PS.Stop();
 				attack1PS.gameObject.SetActive(false);
@@ -147,7 +146,7 @@ public class PlayerParticleControllor : MonoBehaviour
 			}
 			break;
 		case PlayerParticleType.Attack2:
-			if (PlayerController.Instance.curFaceDirection==FaceDirection.Right)
+			if (attack2PS.gameObject.activeSelf)
 			{
 				attack2PS.Stop();
 				attack2PS.gameObject.SetActive(false);
@@ -159,7 +158,7 @@ public class PlayerParticleControllor : MonoBehaviour
 			}
 			break;
 		case PlayerParticleType.Attack3:
-			if (PlayerController.Instance.curFaceDirection==FaceDirection.Right)
+			if (attack3PS.gameObject.activeSelf)
 			{
 				attack3PS.Stop();
 				attack3PS.gameObject.SetActive(false);

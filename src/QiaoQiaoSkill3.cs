@@ -36,9 +36,9 @@ public class QiaoQiaoSkill3 : PlayerSkillBase
 
     void SkillEnd()
     {
-        // Both tweens call SkillEnd; the early return is meant to wait until no tween is still
-        // running before hiding.
-        if (DOTween.IsTweening(leftObj) || DOTween.IsTweening(leftObj))
+        // Both tweens call SkillEnd; the early return waits until neither wave is still running
+        // before hiding.
+        if (DOTween.IsTweening(leftObj) || DOTween.IsTweening(rightObj))
             return;
         Hide();
     }
