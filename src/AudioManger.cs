@@ -233,7 +233,7 @@ public class AudioManger : MonoBehaviour {
             return;
         }
 
-        AudioObject obj = AudioController.Play(audioId, AudioPool.transform, volumn, delay, 0.0f);
+        AudioController.Play(audioId, AudioPool.transform, volumn, delay, 0.0f);
     }
     private void StopSound(string audioId)
     {

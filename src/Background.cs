@@ -46,27 +46,27 @@ public class Background : MonoBehaviour {
 	// Use this for initialization
 	void Start () {
         skyTranList[0] = skyTran;
-        skyTranList[1] = Instantiate<Transform>(skyTran);
+        skyTranList[1] = Instantiate(skyTran);
         skyTranList[1].parent = skyTran.parent;
-        skyTranList[2] = Instantiate<Transform>(skyTran);
+        skyTranList[2] = Instantiate(skyTran);
         skyTranList[2].parent = skyTran.parent;
 
         frontTranList[0] = frontTran;
-        frontTranList[1] = Instantiate<Transform>(frontTran);
+        frontTranList[1] = Instantiate(frontTran);
         frontTranList[1].parent = frontTran.parent;
-        frontTranList[2] = Instantiate<Transform>(frontTran);
+        frontTranList[2] = Instantiate(frontTran);
         frontTranList[2].parent = frontTran.parent;
 
         middleTranList[0] = middleTran;
-        middleTranList[1] = Instantiate<Transform>(middleTran);
+        middleTranList[1] = Instantiate(middleTran);
         middleTranList[1].parent = middleTran.parent;
-        middleTranList[2] = Instantiate<Transform>(middleTran);
+        middleTranList[2] = Instantiate(middleTran);
         middleTranList[2].parent = middleTran.parent;
 
         ballTranList[0] = ballTran;
-        ballTranList[1] = Instantiate<Transform>(ballTran);
+        ballTranList[1] = Instantiate(ballTran);
         ballTranList[1].parent = ballTran.parent;
-        ballTranList[2] = Instantiate<Transform>(ballTran);
+        ballTranList[2] = Instantiate(ballTran);
         ballTranList[2].parent = ballTran.parent;
 
         // The sky sprite width sets the spacing for all four layers, so their sprites need the

@@ -30,6 +30,5 @@ public class DropPower : MonoBehaviour
         yield return new WaitForSeconds(1f);
 
         SingletonBase<DropItemManage>.Instance.Recycle(transform);
-        yield break;
     }
 }

@@ -5,17 +5,12 @@ public class GameGiftProp : PropObs
 {
     public Transform moveTran;
 
-    public GameGiftProp()
-    {
-        return;
-    }
-
     public override void Init()
     {
         base.Init();
         // The gift prop never appears in the mode checked by IsWuJinGameMode, so no tween is
         // started there.
-        if (SingletonBase<PlayerData>.Instance.IsWuJinGameMode() == true)
+        if (SingletonBase<PlayerData>.Instance.IsWuJinGameMode())
         {
             base.gameObject.SetActive(false);
             return;
@@ -26,12 +21,11 @@ public class GameGiftProp : PropObs
             base.gameObject.SetActive(false);
             return;
         }
-        Vector3 vector1 = this.moveTran.localPosition + new Vector3(0f, 0.3f, 0f);
         // Loops -1 with Yoyo bobs the prop 0.3 up and back every 2 seconds until the tween is
         // killed.
-        this.moveTran.DOLocalMove(vector1, 2f, false).SetLoops<Tweener>(-1, LoopType.Yoyo);
+        this.moveTran.DOLocalMove(this.moveTran.localPosition + new Vector3(0f, 0.3f, 0f), 2f, false).SetLoops(-1, LoopType.Yoyo);
         this.moveTran.localScale = new Vector3(0.9f, 0.9f, 0.9f);
-        this.moveTran.DOScale(Vector3.one, 2f).SetLoops<Tweener>(-1, LoopType.Yoyo);
+        this.moveTran.DOScale(Vector3.one, 2f).SetLoops(-1, LoopType.Yoyo);
     }
 
     public override void GetItem()

@@ -2,17 +2,11 @@ using UnityEngine;
 
 public class PowerBottle : PropObs
 {
-    public PowerBottle()
-    {
-        return;
-    }
-
     public override void GetItem()
     {
         base.GetItem();
         AudioManger.Instance.PlaySound(AudioManger.SoundName.PowerBottle, 0f);
         // Adds a full maxMp to curMp; nothing here caps the sum at maxMp.
         GameData.Instance.curMp += GameData.Instance.maxMp;
-        return;
     }
 }

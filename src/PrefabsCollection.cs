@@ -31,8 +31,7 @@ public class PrefabsCollection : MonoBehaviour {
         {
             if (zombiePrefabArr[i].name == name)
             {
-                var _tran = Instantiate(zombiePrefabArr[i]);
-                return _tran;
+                return Instantiate(zombiePrefabArr[i]);
             }
         }
         return null;
@@ -46,8 +45,7 @@ public class PrefabsCollection : MonoBehaviour {
         {
             if (propPrefabArr[i].name == name)
             {
-                var _tran = Instantiate(propPrefabArr[i]);
-                return _tran;
+                return Instantiate(propPrefabArr[i]);
             }
         }
         return null;
@@ -61,8 +59,7 @@ public class PrefabsCollection : MonoBehaviour {
         {
             if (roadPrefabArr[i].name == name)
             {
-                var _tran = Instantiate(roadPrefabArr[i]);
-                return _tran;
+                return Instantiate(roadPrefabArr[i]);
             }
         }
         return null;
@@ -76,8 +73,7 @@ public class PrefabsCollection : MonoBehaviour {
         {
             if (environmentPrefabArr[i].name == name)
             {
-                var _tran = Instantiate(environmentPrefabArr[i]);
-                return _tran;
+                return Instantiate(environmentPrefabArr[i]);
             }
         }
         return null;

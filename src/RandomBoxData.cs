@@ -36,8 +36,7 @@ public class RandomBoxData : IData
     private int GetInt(string field, int Id)
     {
         string content = GetProperty(field, Id);
-        int leftValue = int.Parse(content); 
-        return leftValue;
+        return int.Parse(content);
     }
 
     /// <summary>

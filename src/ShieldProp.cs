@@ -2,11 +2,6 @@ using UnityEngine;
 
 public class ShieldProp : PropObs
 {
-    public ShieldProp()
-    {
-        return;
-    }
-
     public override void GetItem()
     {
         base.GetItem();

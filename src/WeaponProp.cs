@@ -2,11 +2,6 @@ using UnityEngine;
 
 public class WeaponProp : PropObs
 {
-    public WeaponProp()
-    {
-        return;
-    }
-
     /// <summary>
     /// This pickup only plays the weapon sound beyond the base pickup.
     /// </summary>
@@ -14,6 +9,5 @@ public class WeaponProp : PropObs
     {
         base.GetItem();
         AudioManger.Instance.PlaySound(AudioManger.SoundName.GetArm, 0f);
-        return;
     }
 }
