@@ -7,7 +7,7 @@ public class BloodProp : PropObs
         base.GetItem();
         AudioManger.Instance.PlaySound(AudioManger.SoundName.BloodBottle);
         // Heals 30% of max HP; with maxHp 200 that is 60.
-        float _num = GameData.Instance.maxHp * 0.3f;
-        GameData.Instance.curHp += _num;
+        float addHp = GameData.Instance.maxHp * 0.3f;
+        GameData.Instance.curHp += addHp;
     }
 }

@@ -44,7 +44,7 @@ public class CameraFollow : MonoBehaviour
 
 	void FixedUpdate()
 	{
-		Vector3 targetPos = GetGoalPosition1();
+		Vector3 targetPos = GetGoalPositionByOffset();
 		// In FixedUpdate Time.deltaTime is the fixed step, so each step covers a set share of the
 		// gap; with a step of 0.02 and followSpeed 6 that is 12 percent.
 		float posX = Mathf.Lerp(transform.position.x, targetPos.x, Time.deltaTime * followSpeed);
@@ -55,7 +55,7 @@ public class CameraFollow : MonoBehaviour
 	}
 
 
-    private Vector3 GetGoalPosition1()
+    private Vector3 GetGoalPositionByOffset()
     {
         if (target == null)
         {
@@ -93,7 +93,7 @@ public class CameraFollow : MonoBehaviour
     /// Bounds the goal by the camera's own viewport edges at the player's depth instead of fixed
     /// offsets; the left correction is applied last, so it wins if both edges overflow.
     /// </summary>
-    private Vector3 GetGoalPosition2()
+    private Vector3 GetGoalPositionByViewport()
     {
         if (target == null)
         {

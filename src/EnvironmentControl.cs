@@ -110,15 +110,15 @@ public class EnvironmentControl : MonoBehaviour
         DealBgByQuality(newPart.Find("BG").gameObject);
         newPart.parent = transform;
         envList.Add(newPart);
-        int envListLen = envList.Count - 1;
-        Transform preEndPoint = GetChildByName(envList[envListLen - 1], "EndPoint");
-        Transform nextStartPoint = GetChildByName(envList[envListLen], "StartPoint");
-        Vector3 offset = envList[envListLen].position - nextStartPoint.position;
+        int lastIndex = envList.Count - 1;
+        Transform preEndPoint = GetChildByName(envList[lastIndex - 1], "EndPoint");
+        Transform nextStartPoint = GetChildByName(envList[lastIndex], "StartPoint");
+        Vector3 offset = envList[lastIndex].position - nextStartPoint.position;
         nextStartPoint.position = preEndPoint.position;
-        envList[envListLen].position = nextStartPoint.position + offset;
+        envList[lastIndex].position = nextStartPoint.position + offset;
         nextStartPoint.position = preEndPoint.position;
 
-        lastTran = GetChildByName(envList[envListLen], "EndPoint");
+        lastTran = GetChildByName(envList[lastIndex], "EndPoint");
     }
 
     void RecyclePre()

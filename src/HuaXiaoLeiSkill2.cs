@@ -33,7 +33,7 @@ public class HuaXiaoLeiSkill2 : PlayerSkillBase
     private float deltaTimeValue = 0.1f;
     private Vector3[] pathPoints;
     private List<Vector3> pointList = new List<Vector3>();
-    private float deltaTime;
+    private float timeRatio;
     private Vector3 sunrise;
     private Vector3 sunset;
     private Vector3 center;
@@ -203,9 +203,9 @@ public class HuaXiaoLeiSkill2 : PlayerSkillBase
             // 终点相对于中心点的向量
             setRelCenter = sunset - center;
             // 当前时间占总时长的比例（0——1）
-            deltaTime = i / useTime;
+            timeRatio = i / useTime;
             // 根据这两个向量做球面插值
-            finalPos = Vector3.Slerp(riseRelCenter, setRelCenter, deltaTime);
+            finalPos = Vector3.Slerp(riseRelCenter, setRelCenter, timeRatio);
             // 加上中心点得到小球在空间下实际的位置点
             finalPos = finalPos + center;
             // 将求出的点放入列表中

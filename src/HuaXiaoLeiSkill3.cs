@@ -17,7 +17,7 @@ public class HuaXiaoLeiSkill3 : PlayerSkillBase
     ZombieObs zombie;
 
     //绘制曲线
-    float deltaTime = 0;
+    float timeRatio = 0;
     Vector3 sunrise, sunset, center; //日出点、日落点、中心点
     Vector3 riseRelCenter, setRelCenter;      //日出点、日落点相对于中心点
     float curveValue = 1f;                        //曲线弯曲弧度
@@ -117,8 +117,8 @@ public class HuaXiaoLeiSkill3 : PlayerSkillBase
             center -= new Vector3(0, curveValue, 0); //(为了做出曲线的样式)中心点向下偏移一个位置
             riseRelCenter = sunrise - center;
             setRelCenter = sunset - center; //找出日出点、日落点相对于中心点的位置
-            deltaTime = deltaTimeTemp / useTime;
-            finalPos = Vector3.Slerp(riseRelCenter, setRelCenter, deltaTime);//插值运算
+            timeRatio = deltaTimeTemp / useTime;
+            finalPos = Vector3.Slerp(riseRelCenter, setRelCenter, timeRatio);//插值运算
             finalPos += center; //在加上最初的偏移量，计算出下一个点的位置
             pointList.Add(finalPos);
         }

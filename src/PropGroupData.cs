@@ -35,7 +35,7 @@ public class PropGroupData : IData {
 	/// <summary>
 	/// Reads the "Note" column.
 	/// </summary>
-	public string GetNode(int Id)
+	public string GetNote(int Id)
 	{
 		return GetProperty("Note",Id);
 	}

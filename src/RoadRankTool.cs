@@ -28,11 +28,11 @@ public class RoadRankTool : MonoBehaviour {
 	void Update () {
         if (rank) {
             rank = false;
-            RandChild();
+            RankChild();
         }
     }
 
-    private void RandChild() {
+    private void RankChild() {
         if(rankMode== RankMode.None) {
             return;
         }

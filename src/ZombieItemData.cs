@@ -45,7 +45,7 @@ public class ZombieItemData : IData
     /// The numeric getters parse on every call. An empty or non-numeric cell throws
     /// FormatException; decimals use a dot whatever the device's culture.
     /// </summary>
-    public int GetEMonLv(int Id)
+    public int GetMonLv(int Id)
     {
         return int.Parse(GetProperty("MonLv", Id).ToString());
     }
