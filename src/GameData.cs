@@ -295,9 +295,9 @@ public class GameData : MonoBehaviour
         tryUseWeaponId = 0;
 
         //读表取得技能时间
-        bulletTimeValue = PlayerSkillData.Instance.GetSkillTime(3);
-        protectShieldValue = PlayerSkillData.Instance.GetSkillTime(1);
-        powerBottleValue = PlayerSkillData.Instance.GetSkillTime(3);
+        bulletTimeValue = PlayerSkillData.Instance.GetSkillTime((int)PlayerSkillItemType.BulletTime);
+        protectShieldValue = PlayerSkillData.Instance.GetSkillTime((int)PlayerSkillItemType.ProtectShield);
+        powerBottleValue = PlayerSkillData.Instance.GetSkillTime((int)PlayerSkillItemType.BulletTime);
         bulletTime = 1f;// 子弹时间加成
 
         IsBulletTime = false;//开启子弹时间开关
