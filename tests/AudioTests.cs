@@ -2,7 +2,7 @@ using System;
 using UnityEngine;
 using Xunit;
 
-// Job "audio rules": AudioManger through PlayerData's settings and the audio toolkit, as the game reaches it.
+// Audio rules: AudioManger through PlayerData's settings and the audio toolkit, as the game reaches it.
 public class AudioTests
 {
     static int Playing(string id)

@@ -6,7 +6,7 @@ using PathologicalGames;
 using UnityEngine;
 using Xunit;
 
-// Issue 5's jobs (zombie waves, melee, pick-ups, traps, drop and feedback effects) and the rules they rest on,
+// Zombie waves, melee, pick-ups, traps, drop and feedback effects, and the rules they rest on,
 // through the scene the host builds and the HUD handlers it calls.
 public class CombatTests
 {
@@ -363,7 +363,7 @@ public class CombatTests
         }
     }
 
-    // Rules the jobs rest on.
+    // Rules the combat rests on.
 
     [Fact]
     public void DropIndex_RollsOfOneToHundredAgainstSummedRates()

@@ -6,7 +6,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Job 18 "data tables": every table answers from its CSV, and the level chain resolves through the game's own parsers.
+// Data tables: every table answers from its CSV, and the level chain resolves through the game's own parsers.
 public class DataTablesTests
 {
     [Fact]

@@ -5,7 +5,7 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
 
-// Issue 3: the jobs background and balloons (through the scene the host builds) and editor tools (on a scene the test
+// Background and balloons (through the scene the host builds) and editor tools (on a scene the test
 // builds), and the engine rules the game's classes rest on (coroutines by name, tweens by id, trigger enter and exit).
 public class EngineJobsTests
 {

@@ -6,7 +6,7 @@ using DG.Tweening;
 using UnityEngine;
 using Xunit;
 
-// Issue 7: pause and back key, death and revive, boss, win and score screen, restart, endless mode, new-player guide.
+// Pause and back key, death and revive, boss, win and score screen, restart, endless mode, new-player guide.
 public class RunFlowTests
 {
     static GamePlayerUIControllor Hud { get { return GamePlayerUIControllor.Instance; } }

@@ -4,7 +4,7 @@ using PathologicalGames;
 using UnityEngine;
 using Xunit;
 
-// Issue 6: the heroes' skills and their cooldowns, rage mode, the HUD item buttons and the purchase offers.
+// The heroes' skills and their cooldowns, rage mode, the HUD item buttons and the purchase offers.
 public class SkillsAndOffersTests
 {
     static GamePlayerUIControllor Hud { get { return GamePlayerUIControllor.Instance; } }

@@ -4,7 +4,7 @@ using UnityEngine;
 using UnityEngine.Rendering;
 using Xunit;
 
-// Issue 4: a run's start, movement, level streaming, quality and device settings, through the scene host/ builds.
+// A run's start, movement, level streaming, quality and device settings, through the scene host/ builds.
 public class StartRunTests
 {
     static Transform Hero { get { return PlayerController.Instance.transform; } }

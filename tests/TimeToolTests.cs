@@ -1,7 +1,7 @@
 using System;
 using Xunit;
 
-// Job 23 "time stamps": seconds since the local-time 1970 epoch, both ways.
+// Time stamps: seconds since the local-time 1970 epoch, both ways.
 public class TimeToolTests
 {
     [Fact]
